@@ -1,0 +1,35 @@
+// Stand-in for the CoDIA logging facade: each call writes its message to the trace listeners.
+using System;
+using System.Diagnostics;
+
+namespace CoDIA.Infrastructure.Logging
+{
+    /// <summary>
+    /// Writes log messages, with their level and the caller's type, to <see cref="Trace"/>.
+    /// </summary>
+    public static class Log
+    {
+        public static void Warn(object context, string message)
+        {
+            Write("WARN", context, message);
+        }
+
+        public static void Error(object context, string message, Exception ex)
+        {
+            Write("ERROR", context, message + (ex != null ? " " + ex.Message : string.Empty));
+        }
+
+        internal static void Write(string level, object context, string message)
+        {
+            Trace.WriteLine(string.Format("[{0}] {1}: {2}", level, Source(context), message));
+        }
+
+        /// <summary>
+        /// Names the caller: a string as given, an object by its type.
+        /// </summary>
+        internal static string Source(object context)
+        {
+            return context == null ? string.Empty : context is string ? (string)context : context.GetType().Name;
+        }
+    }
+}

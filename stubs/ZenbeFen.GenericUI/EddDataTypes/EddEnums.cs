@@ -1,0 +1,32 @@
+// Stand-in for the GenericUI framework's EDD data type enums.
+namespace ZenbeFen.GenericUI.EddDataTypes
+{
+    /// <summary>
+    /// Kind of an EDD entity.
+    /// </summary>
+    public enum EddEntityType
+    {
+    }
+
+    /// <summary>
+    /// Kind of a line drawn for a graph source.
+    /// </summary>
+    public enum EddLineKind
+    {
+        Solid
+    }
+
+    /// <summary>
+    /// EDD width and height sizes, smallest first; the values 0 to 6 index the pixel tables of EddSize.
+    /// </summary>
+    public enum EddSizeType
+    {
+        XXSmall = 0,
+        XSmall = 1,
+        Small = 2,
+        Medium = 3,
+        Large = 4,
+        XLarge = 5,
+        XXLarge = 6
+    }
+}
