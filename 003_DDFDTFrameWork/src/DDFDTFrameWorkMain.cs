@@ -179,6 +179,10 @@ namespace DDFDTFrameWork
 
         private static void SetFieldCareUpdateCatalogTrigger()
         {
+            using (Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(_cstrRegistryPathToFCUpdateCatalog))
+            {
+                regKey.SetValue(_cstrRegistryKeyToFCUpdateCatalog, _cstrRegistryValueToFCUpdateCatalog);
+            }
         }
         #endregion
 
@@ -479,6 +483,14 @@ namespace DDFDTFrameWork
         /// e.g. "X" revision 3 gives "X Rev 3". Unlicensed: only the entry whose DeviceName is null
         /// is listed, under the unlicensed text, and every other device type returns false.
         /// </summary>
+        /// <summary>
+        /// Online documentation first uploads the device's data; the job runs that step by step.
+        /// </summary>
+        protected override bool HandleIDtmDocumentation_GetDocumentation(string invokeId, string functionCall)
+        {
+            return JobManager.AddJob(new CJobOnlineDocumentation(_delJobExecuter, this));
+        }
+
         protected override bool GenerateDeviceName(IDeviceType pDeviceType, ref string strDeviceName, ref string strDeviceTypeInformation)
         {
             bool bRetVal = false;
@@ -597,6 +609,11 @@ namespace DDFDTFrameWork
         private bool ExecuteJob(ZenbeFen.JobManager.clsAsyncJob uAsyncJob, bool bSynchronous)
         {
             bool bRetVal = false;
+            CJobOnlineDocumentation uJob = uAsyncJob as CJobOnlineDocumentation;
+            if (uJob != null)
+            {
+                bRetVal = uJob.ExecuteStep();
+            }
             return bRetVal;
         }
 

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using CWGenericBase;
+using DDFDTFrameWork;
+using DeviceDriverAccess;
+using Microsoft.Win32;
+using Types;
+using Xunit;
+using ZenbeFen.BaseDefinitions;
+using ZenbeFen.JobManager;
+
+namespace HartDtm.Tests.Dtm
+{
+    /// <summary>
+    /// DDFDTFrameWorkMain as a frame drives it, unlicensed as every DTM here is.
+    /// </summary>
+    public class DtmFrameTests
+    {
+        private const string ReleaseTimeoutKey = @"SOFTWARE\DDConverter\FDT\DDFDTFrameWork.DTMHART_LANNEREX_001\";
+
+        [Fact]
+        public void InformationComesFromTheConfigurationAndTheCatalogNamesTheMissingLicence()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            InformationInfo info = dtm.GetInformation();
+            string name, vendor, information;
+
+            Assert.Equal("DTM-HART", info.Name);
+            Assert.Equal("1.0.29510.5", info.Version);
+            Assert.Equal(new DateTime(2024, 6, 3), info.Date);
+            Assert.Equal("Fabrikam Devices", info.Vendor);
+            Assert.Equal(BUSCATEGORIES.BUS_HART, info.DeviceTypes.Single().BusCategories.Single().Key);
+            Assert.True(dtm.GetCatalogEntry(out name, out vendor, out information));
+            Assert.Equal("The Fabrikam Devices DTM-HART is not licensed", name);
+            Assert.Equal(name, information);
+            Assert.Equal("Fabrikam Devices", vendor);
+        }
+
+        [Fact]
+        public void ParametersDescribeTheDeviceType()
+        {
+            ParameterInfo parameters = new DDFDTFrameWorkMain().GetParameters();
+
+            Assert.Equal("PT-100", parameters.DeviceName);
+            Assert.Equal(96, parameters.ManufacturerId);
+            Assert.Equal(24770, parameters.DeviceTypeId);
+            Assert.Equal("Pressure", parameters.ClassificationId);
+            Assert.Equal(DTMACCESS.ONLINE | DTMACCESS.OFFLINE, parameters.Access);
+            Assert.Equal(COMMTYPE.CommREMOTE, parameters.BusCategories.Single().Value);
+        }
+
+        [Fact]
+        public void FunctionsOpenTheRootMenusOfTheDeviceDescription()
+        {
+            FunctionInfo functions = new DDFDTFrameWorkMain().GetFunctions();
+
+            Assert.Equal(new[] { 20002, 2, 4, 6, 9, 1003 }, functions.Entries.Select(e => e.Id));
+            Assert.DoesNotContain(functions.Entries, e => e.Status == STATUS.STANDARD_FUNCTION_INVISIBLE);
+            Assert.Equal("Title=DTM-HART", functions.GetFunctionEntry(20002).InitString);
+            Assert.Equal("RootMenu=root_menu", functions.GetFunctionEntry(2).InitString);
+            Assert.Equal("RootMenu=root_menu|OnlineDataSet=false|AcessType=Offline|AccessType=Offline", functions.GetFunctionEntry(4).InitString);
+            Assert.Equal("RootMenu=process_variables", functions.GetFunctionEntry(6).InitString);
+            Assert.Equal("DTM.HART.SDKMODULE.EDDUI.LANNEREX_001", functions.GetFunctionEntry(2).ProgId);
+        }
+
+        [Fact]
+        public void FunctionsPreferTheHart7MenusAndHideWhatTheDescriptionLacks()
+        {
+            using (DtmSetup setup = new DtmSetup())
+            {
+                setup.UseDevice(device =>
+                {
+                    device.Elements("Menu").Single(m => (string)m.Attribute("Name") == "root_menu").SetAttributeValue("Name", "device_root_menu");
+                    device.Elements("Menu").Where(m => (string)m.Attribute("Name") != "device_root_menu").Remove();
+                });
+                FunctionInfo functions = new DDFDTFrameWorkMain().GetFunctions();
+
+                Assert.Equal("RootMenu=device_root_menu", functions.GetFunctionEntry(2).InitString);
+                Assert.Equal(STATUS.STANDARD_FUNCTION_AVAILABLE, functions.GetFunctionEntry(2).Status);
+                Assert.Equal("RootMenu=root_menu|OnlineDataSet=false|AcessType=Offline|AccessType=Offline", functions.GetFunctionEntry(4).InitString);
+                foreach (int id in new[] { 4, 6, 9, 1003 })
+                {
+                    Assert.Equal(STATUS.STANDARD_FUNCTION_INVISIBLE, functions.GetFunctionEntry(id).Status);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheAboutBoxOpensInTheSimpleContainerAndEveryOtherFunctionInTheCustomerOne()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+
+            Assert.Equal("CWGC7SIMPLE.CWGC7SimpleCtrl.1", dtm.GetActiveXProgId(string.Empty, 20002));
+            Assert.Equal("B932E95E-6DD2-40E5-954B-52334E79E75F", dtm.GetActiveXGuid(string.Empty, 20002));
+            Assert.Equal("CWGUICONTAINER.iDTMGUIContainer", dtm.GetActiveXProgId(string.Empty, 2));
+            Assert.Equal("2C64BCAE-AC10-4f0f-B5BA-719A7AC93ABF", dtm.GetActiveXGuid(string.Empty, 9));
+            Assert.Equal("DTM.HART.SDKMODULE.EDDUI.LANNEREX_001", dtm.GetGuiModuleHostProgID());
+        }
+
+        [Fact]
+        public void ConfigurationGoesOnWithoutTheWindowsLocaleCallAndReadsTheReleaseTimeout()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            string key = ReleaseTimeoutKey + dtm.DeviceDriver.SubDeviceType;
+            using (RegistryKey regKey = Registry.LocalMachine.CreateSubKey(key))
+            {
+                regKey.SetValue("TIMEOUTTOFORCESHUTDOWN", "4500");
+            }
+            try
+            {
+                dtm.Configure();
+
+                Assert.Equal("0", ((DeviceDriver)dtm.DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
+                Assert.Equal(4500, dtm.Configuration.ReleaseTimeOut);
+                Assert.Equal("Pressure", dtm.Resource.GetResourceLabel(string.Empty, "pressure", DATASET.DATASET_ONLINE));
+                Assert.True(dtm.Configuration.IsInterpreterDTM);
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(key);
+            }
+        }
+
+        [Fact]
+        public void AReleaseTimeoutThatIsNotANumberIsTracedAndIgnored()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            string key = ReleaseTimeoutKey + dtm.DeviceDriver.SubDeviceType;
+            using (RegistryKey regKey = Registry.LocalMachine.CreateSubKey(key))
+            {
+                regKey.SetValue("TIMEOUTTOFORCESHUTDOWN", "soon");
+            }
+            try
+            {
+                using (TraceCapture trace = new TraceCapture())
+                {
+                    dtm.Configure();
+
+                    Assert.Equal(0, dtm.Configuration.ReleaseTimeOut);
+                    Assert.Contains("invalid value in Windows Registry Key 'TimeOutToForceShutdown'", trace.Text);
+                }
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(key);
+            }
+        }
+
+        [Fact]
+        public void ConnectingIsRefusedWithoutALicence()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            List<string> messages = new List<string>();
+            dtm.Events.ErrorMessage += messages.Add;
+            dtm.Configure();
+            dtm.CommModule.CommunicationReference = new ZenbeFen.Communication.Hart.HartChannel(SimulatedDevice.FileName);
+
+            Assert.False(dtm.Connect());
+            Assert.Equal(new[] { "The DTM is not licensed." }, messages);
+            Assert.False(dtm.Upload("upload"));
+            Assert.True(dtm.Release());
+        }
+
+        [Fact]
+        public void OnlineDocumentationUploadsTheDeviceAndThenEnds()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            clsAsyncJob ended = null;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                dtm.JobManager.JobEnded += job => { ended = job; done.Set(); };
+
+                Assert.True(dtm.GetDocumentation("documentation", string.Empty));
+                Assert.True(done.WaitOne(10000));
+            }
+
+            Assert.Equal("JobOnlineDocumentation", ended.Name);
+            Assert.Equal(enumStatus.done, ended.Status);
+            Assert.Equal("PT-100-A", ((DeviceDriver)dtm.DeviceDriver).GetValue("tag", eOnOfflineIdx.eIndexOffline));
+        }
+
+        [Fact]
+        public void RegisteringTellsTheFrameItsCatalogChanged()
+        {
+            const string catalogKey = @"SOFTWARE\NORTEZO\FMP\Service Tools\Device Catalog";
+            Registry.LocalMachine.DeleteSubKeyTree(catalogKey, false);
+
+            DDFDTFrameWorkMain.RegisterClass(@"HKEY_CLASSES_ROOT\CLSID\{F8BB4D25-143F-4124-8ED3-1121F8749472}");
+
+            using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(catalogKey))
+            {
+                Assert.Equal("1", regKey.GetValue("FMPFrameUpdated"));
+            }
+        }
+    }
+}
