@@ -479,11 +479,6 @@ namespace DDFDTFrameWork
         }
 
         /// <summary>
-        /// Licensed: the name is built as prefix + device name + " Rev " + revision + addition,
-        /// e.g. "X" revision 3 gives "X Rev 3". Unlicensed: only the entry whose DeviceName is null
-        /// is listed, under the unlicensed text, and every other device type returns false.
-        /// </summary>
-        /// <summary>
         /// Online documentation first uploads the device's data; the job runs that step by step.
         /// </summary>
         protected override bool HandleIDtmDocumentation_GetDocumentation(string invokeId, string functionCall)
@@ -491,6 +486,11 @@ namespace DDFDTFrameWork
             return JobManager.AddJob(new CJobOnlineDocumentation(_delJobExecuter, this));
         }
 
+        /// <summary>
+        /// Licensed: the name is built as prefix + device name + " Rev " + revision + addition,
+        /// e.g. "X" revision 3 gives "X Rev 3". Unlicensed: only the entry whose DeviceName is null
+        /// is listed, under the unlicensed text, and every other device type returns false.
+        /// </summary>
         protected override bool GenerateDeviceName(IDeviceType pDeviceType, ref string strDeviceName, ref string strDeviceTypeInformation)
         {
             bool bRetVal = false;
