@@ -70,22 +70,22 @@ namespace SDKModule.NE107Control
 						}
 						else
 						{
-							initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType);
+							initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName);
 						}
 					}
 					else
 					{
-						initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType);
+						initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName);
 					}
 				}
 				else
 				{
-					initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType);
+					initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName);
 				}
 			}
 			catch (Exception)
 			{
-				initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType);
+				initializeErrorMsg = string.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName);
 			}
 
 			if (initializeErrorMsg != null)

@@ -100,52 +100,46 @@ namespace HartDtm.Tests.Dtm
             Assert.Equal("DTM.HART.SDKMODULE.EDDUI.LANNEREX_001", dtm.GetGuiModuleHostProgID());
         }
 
-        [Fact]
-        public void ConfigurationGoesOnWithoutTheWindowsLocaleCallAndReadsTheReleaseTimeout()
+        /// <summary>
+        /// Configures a DTM while the registry holds the given release timeout for its device type.
+        /// </summary>
+        private static DDFDTFrameWorkMain ConfigureWithReleaseTimeout(string timeout)
         {
             DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
             string key = ReleaseTimeoutKey + dtm.DeviceDriver.SubDeviceType;
             using (RegistryKey regKey = Registry.LocalMachine.CreateSubKey(key))
             {
-                regKey.SetValue("TIMEOUTTOFORCESHUTDOWN", "4500");
+                regKey.SetValue("TIMEOUTTOFORCESHUTDOWN", timeout);
             }
             try
             {
                 dtm.Configure();
-
-                Assert.Equal("0", ((DeviceDriver)dtm.DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
-                Assert.Equal(4500, dtm.Configuration.ReleaseTimeOut);
-                Assert.Equal("Pressure", dtm.Resource.GetResourceLabel(string.Empty, "pressure", DATASET.DATASET_ONLINE));
-                Assert.True(dtm.Configuration.IsInterpreterDTM);
             }
             finally
             {
                 Registry.LocalMachine.DeleteSubKeyTree(key);
             }
+            return dtm;
+        }
+
+        [Fact]
+        public void ConfigurationGoesOnWithoutTheWindowsLocaleCallAndReadsTheReleaseTimeout()
+        {
+            DDFDTFrameWorkMain dtm = ConfigureWithReleaseTimeout("4500");
+
+            Assert.Equal("0", ((DeviceDriver)dtm.DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
+            Assert.Equal(4500, dtm.Configuration.ReleaseTimeOut);
+            Assert.Equal("Pressure", dtm.Resource.GetResourceLabel(string.Empty, "pressure", DATASET.DATASET_ONLINE));
+            Assert.True(dtm.Configuration.IsInterpreterDTM);
         }
 
         [Fact]
         public void AReleaseTimeoutThatIsNotANumberIsTracedAndIgnored()
         {
-            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
-            string key = ReleaseTimeoutKey + dtm.DeviceDriver.SubDeviceType;
-            using (RegistryKey regKey = Registry.LocalMachine.CreateSubKey(key))
+            using (TraceCapture trace = new TraceCapture())
             {
-                regKey.SetValue("TIMEOUTTOFORCESHUTDOWN", "soon");
-            }
-            try
-            {
-                using (TraceCapture trace = new TraceCapture())
-                {
-                    dtm.Configure();
-
-                    Assert.Equal(0, dtm.Configuration.ReleaseTimeOut);
-                    Assert.Contains("invalid value in Windows Registry Key 'TimeOutToForceShutdown'", trace.Text);
-                }
-            }
-            finally
-            {
-                Registry.LocalMachine.DeleteSubKeyTree(key);
+                Assert.Equal(0, ConfigureWithReleaseTimeout("soon").Configuration.ReleaseTimeOut);
+                Assert.Contains("invalid value in Windows Registry Key 'TimeOutToForceShutdown'", trace.Text);
             }
         }
 

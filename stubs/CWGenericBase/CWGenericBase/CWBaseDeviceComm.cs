@@ -90,24 +90,27 @@ namespace CWGenericBase
             return connected;
         }
 
-        /// <summary>
-        /// Upload and download need a connected device.
-        /// </summary>
         internal bool Upload(string invokeId)
         {
-            TransactionQueue queue = new TransactionQueue();
-            ITransactionCallback callback = null;
-            if (IsConnected)
-                GetUploadTransactions(invokeId, ref queue, ref callback);
-            return IsConnected;
+            return Transfer(invokeId, GetUploadTransactions);
         }
 
         internal bool Download(string invokeId)
         {
+            return Transfer(invokeId, GetDownloadTransactions);
+        }
+
+        private delegate void TransferTransactions(string invokeID, ref TransactionQueue queue, ref ITransactionCallback callback);
+
+        /// <summary>
+        /// Upload and download need a connected device.
+        /// </summary>
+        private bool Transfer(string invokeId, TransferTransactions transactions)
+        {
             TransactionQueue queue = new TransactionQueue();
             ITransactionCallback callback = null;
             if (IsConnected)
-                GetDownloadTransactions(invokeId, ref queue, ref callback);
+                transactions(invokeId, ref queue, ref callback);
             return IsConnected;
         }
 

@@ -80,7 +80,13 @@ namespace DeviceDriverAccess
                 _Offline[name] = value;
             if (dataSet != eOnOfflineIdx.eIndexOffline)
                 _Online[name] = value;
+            ValueChanged?.Invoke(name);
         }
+
+        /// <summary>
+        /// Raised with a variable's name when one of its values was written.
+        /// </summary>
+        public event Action<string> ValueChanged;
 
         public short GetTLOId(string name)
         {
@@ -155,6 +161,7 @@ namespace DeviceDriverAccess
                     return false;
                 }
                 to[name] = from[name];
+                ValueChanged?.Invoke(name);
             }
             return true;
         }
