@@ -23,6 +23,7 @@ namespace SDKTYPELIBLib
     public interface ISDKInteractionMessageMediator
     {
         void RegisterReceiver(string moduleId, ISDKInteractionMessageReceiver receiver);
+        void UnregisterReceiver(string moduleId);
         bool Deliver(ISDKInteractionMessage message);
     }
 }

@@ -1,9 +1,15 @@
 // Stand-in for the SDK type library: the SDK manager and the device description information it gives.
 namespace SDKTYPELIBLib
 {
+    /// <summary>
+    /// Which data an object id reaches: reading the device, the device's values, or the offline
+    /// data set.
+    /// </summary>
     public enum enumSDKAccessType
     {
-        SDKAccessTypeRead
+        SDKAccessTypeRead,
+        SDKAccessTypeOnline,
+        SDKAccessTypeOffline
     }
 
     /// <summary>
@@ -30,6 +36,12 @@ namespace SDKTYPELIBLib
         string CompilationTime { get; }
     }
 
+    public interface ISDKDDInformation3 : ISDKDDInformation
+    {
+        string DtmDescription { get; }
+        string Manufacturer { get; }
+    }
+
     /// <summary>
     /// Identifies an object of the device description.
     /// </summary>
@@ -43,5 +55,20 @@ namespace SDKTYPELIBLib
     public interface ISDKUserInteraction
     {
         void ErrorMessage(string moduleId, string message);
+        bool PrivateDialogEnabled();
+    }
+
+    public enum enumSDKDDObjectType
+    {
+        DD_OBJECT_TYPE_VAR
+    }
+
+    /// <summary>
+    /// An attribute value that names another object instead of holding the value itself.
+    /// </summary>
+    public interface ISDKDDObjectReference
+    {
+        enumSDKDDObjectType Type { get; }
+        string Name { get; }
     }
 }

@@ -3,13 +3,21 @@ namespace SDKTYPELIBLib
 {
     public enum enumSDKConnectionState
     {
-        SDKNotConnected,
-        SDKOnline
+        SDKNotConnected = 0,
+        vcoNOTCONNECTED = 0,
+        SDKOnline = 1
     }
 
+    /// <summary>
+    /// A module's answer when asked to disconnect: it can close, it vetoes, or the frame is to ask
+    /// again.
+    /// </summary>
     public enum enumSDKQueryDisconnectResult
     {
-        SDKQueryDisconnectCanClose
+        SDKQueryDisconnectCanClose = 0,
+        enumSDKQS_OK = 0,
+        enumSDKQS_VETO = 1,
+        enumSDKQS_VETOCANTRY = 2
     }
 
     /// <summary>

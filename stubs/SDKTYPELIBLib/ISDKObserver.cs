@@ -1,17 +1,32 @@
 // Stand-in for the SDK type library: observers of the attributes of device description objects.
 namespace SDKTYPELIBLib
 {
+    /// <summary>
+    /// The standard attributes an object's observers report: a variable's value, validity,
+    /// availability and enumeration list, any object's label and help, a menu's items, a
+    /// waveform's points, key points and line type, and an axis' minimum and maximum.
+    /// </summary>
     public enum enumSDKStdAttributeObserver
     {
-        StdElementValue,
+        StdElementValue = 0,
+        NTV_VALUE_IND = 0,
         StdElementValidity,
         StdElementAvailability,
-        StdElementList
+        StdElementList,
+        LABEL_IND,
+        HELP_IND,
+        NTV_DD_MENU_ITEMS_IND,
+        vsoSTDVarWaveLineDataObserver,
+        vsoSTDVarWaveLineKeyPointObserver,
+        vsoSTDVarWaveLineType,
+        MIN_VALUE_IND,
+        MAX_VALUE_IND
     }
 
     public interface ISDKObjectObserver
     {
         ISDKObserver GetStdAttributeObserver(enumSDKStdAttributeObserver idStdAttributeObserver);
+        ISDKObserver GetAttributeObserver(string strProgID);
     }
 
     /// <summary>

@@ -130,11 +130,11 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Commands
 					EddStyleInfo.DialogStyle : EddStyleInfo.WindowStyle;
 				string toolbarMenu = this.DtmBridge.GuiConfiguration.DtmSettings.ToolbarMenu;
 				// The init string is pipe-separated key=value pairs; the layout key is always set
-				// to Standard, e.g. "K1=Name|K2=ReadWrite|K3=Standard|K4=tb|K5=Dialog" with the
+				// to Standard, e.g. "K1=Name|K2=ONLINE|K3=Standard|K4=tb|K5=Dialog" with the
 				// real key names taken from SdkDtmBridgeInitSettings.
 				string initString = string.Format("{0}={1}|{2}={3}|{4}=Standard|{5}={6}|{7}={8}",
 					SdkDtmBridgeInitSettings._InitStringRootMenuKey, Context.EntityName,
-					SdkDtmBridgeInitSettings._InitStringAcessTypeKey, ((IEddMenu)Context).Access.ToString(), 
+					SdkDtmBridgeInitSettings._InitStringAcessTypeKey, ((IEddMenu)Context).Access == EddAccessType.eatONLINE ? "ONLINE" : "OFFLINE", 
 					SdkDtmBridgeInitSettings._InitStringGuiLayoutKey, SdkDtmBridgeInitSettings._InitStringToolbarMenuKey, toolbarMenu,
 					SdkDtmBridgeInitSettings._InitStringMenuStyleKey, menuStyle);
 				// The SDK call is asynchronous; completion is reported through the async status,

@@ -25,8 +25,7 @@ namespace DeviceDriverAccess
         private SimulatedDevice(XElement root)
         {
             Root = root;
-            Objects = root.Elements().Where(e => KindOf(e.Name.LocalName) != eTLOKind.ekUndefined)
-                .Select(e => new DeviceObject(e)).ToList();
+            Objects = root.Elements().Where(e => e.Name.LocalName != "DeviceValues").Select(e => new DeviceObject(e)).ToList();
             DeviceValues = root.Elements("DeviceValues").Elements("Value")
                 .ToDictionary(e => (string)e.Attribute("Name"), e => (string)e.Attribute("Value"));
         }
@@ -73,7 +72,8 @@ namespace DeviceDriverAccess
     }
 
     /// <summary>
-    /// One top level object of the description: a variable, menu, method or collection.
+    /// One top level object of the description: a variable, menu, method or collection, or an
+    /// object the interpreter has no kind for (graph, waveform, axis, edit display, static text).
     /// </summary>
     public sealed class DeviceObject
     {
@@ -104,11 +104,11 @@ namespace DeviceDriverAccess
         public bool IsAvailable { get { return this["Availability"] != "false"; } }
 
         /// <summary>
-        /// The menu items, or the enumeration entries of a variable.
+        /// The enumeration entries of a variable, the items of anything else.
         /// </summary>
         public List<XElement> Items
         {
-            get { return Element.Elements(Kind == eTLOKind.ekMenu ? "Item" : "Enum").ToList(); }
+            get { return Element.Elements(Kind == eTLOKind.ekParameter ? "Enum" : "Item").ToList(); }
         }
     }
 }

@@ -9,6 +9,26 @@ namespace CoDIA.Infrastructure.Logging
     /// </summary>
     public static class Log
     {
+        public static void Debug(object context, string message)
+        {
+            Write("DEBUG", context, message);
+        }
+
+        public static void Info(object context, string message)
+        {
+            Write("INFO", context, message);
+        }
+
+        public static void Error(object context, string message)
+        {
+            Write("ERROR", context, message);
+        }
+
+        public static void Fatal(object context, string message, Exception ex)
+        {
+            Write("FATAL", context, message + (ex != null ? " " + ex.Message : string.Empty));
+        }
+
         public static void Warn(object context, string message)
         {
             Write("WARN", context, message);

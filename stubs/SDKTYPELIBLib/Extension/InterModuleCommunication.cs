@@ -2,31 +2,69 @@
 namespace SDKTYPELIBLib.Extension.InterModuleCommunication
 {
     /// <summary>
-    /// Sends a module's messages through the SDK manager's mediator and accepts those sent to it.
+    /// A module that takes the messages its controller accepts.
+    /// </summary>
+    public interface ISDKInteractionClient
+    {
+        bool ReceiveMessage(string senderModuleId, bool broadcastMessage, string messageName, object messageData, ISDKAsyncStatus messageStatus);
+    }
+
+    /// <summary>
+    /// Sends a module's messages through the SDK manager's mediator, registers the modules that
+    /// receive them, and hands the messages sent to this module to its client. Without a mediator
+    /// no message goes out.
     /// </summary>
     public class SDKInteractionController
     {
         public SDKInteractionController(string moduleId, ISDKInteractionMessageMediator mediator)
+            : this(moduleId, null, mediator)
+        {
+        }
+
+        public SDKInteractionController(string moduleId, ISDKInteractionClient client)
+            : this(moduleId, client, null)
+        {
+        }
+
+        public SDKInteractionController(string moduleId, ISDKInteractionClient client, ISDKInteractionMessageMediator mediator)
         {
             _ModuleId = moduleId;
-            _Mediator = mediator;
+            _Client = client;
+            Mediator = mediator;
+        }
+
+        internal ISDKInteractionMessageMediator Mediator { get; private set; }
+
+        public void RegisterReceiver(string moduleId, object receiver)
+        {
+            if (Mediator != null)
+                Mediator.RegisterReceiver(moduleId, (ISDKInteractionMessageReceiver)receiver);
+        }
+
+        public void UnregisterReceiver(string moduleId, ISDKModule receiver)
+        {
+            if (Mediator != null)
+                Mediator.UnregisterReceiver(moduleId);
         }
 
         public bool SendMessage(string receiverModuleId, object message)
         {
-            return _Mediator.Deliver(new SDKInteractionMessage(_ModuleId, receiverModuleId, message));
+            return Mediator != null && Mediator.Deliver(new SDKInteractionMessage(_ModuleId, receiverModuleId, message));
         }
 
         /// <summary>
-        /// Accepts the messages addressed to this module.
+        /// Accepts the messages addressed to this module; its client, if any, decides whether a
+        /// message is handled.
         /// </summary>
         public bool ReceiveMessage(ISDKInteractionMessage message)
         {
-            return message.ReceiverModuleId == _ModuleId;
+            if (message.ReceiverModuleId != _ModuleId)
+                return false;
+            return _Client == null || _Client.ReceiveMessage(message.SenderModuleId, false, message.Name, message.Data, null);
         }
 
         private readonly string _ModuleId;
-        private readonly ISDKInteractionMessageMediator _Mediator;
+        private readonly ISDKInteractionClient _Client;
     }
 
     public class SDKInteractionMessage : ISDKInteractionMessage

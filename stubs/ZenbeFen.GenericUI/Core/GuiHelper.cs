@@ -1,5 +1,8 @@
-// Stand-in for the GenericUI framework's GuiHelper: the comparisons the EDD data types use.
+// Stand-in for the GenericUI framework's GuiHelper: comparisons, thread marshalling and conversions.
 using System;
+using System.ComponentModel;
+using System.Globalization;
+using CoDIA.Infrastructure.Logging;
 
 namespace ZenbeFen.GenericUI.Core
 {
@@ -15,6 +18,52 @@ namespace ZenbeFen.GenericUI.Core
         {
             return value is sbyte || value is byte || value is short || value is ushort ||
                    value is int || value is uint || value is long || value is ulong;
+        }
+
+        /// <summary>
+        /// Tells whether the value is of a numeric type.
+        /// </summary>
+        public static bool IsNumeric(object value)
+        {
+            return IsInteger(value) || value is float || value is double || value is decimal;
+        }
+
+        /// <summary>
+        /// Posts the method to the provider's thread when the caller is on another one, and tells
+        /// whether it did; false means the caller runs the method itself.
+        /// </summary>
+        public static bool SafeBeginInvoke(ISynchronizeInvoke provider, GuiMethodInvoker method, object[] args)
+        {
+            if (provider == null || !provider.InvokeRequired)
+            {
+                return false;
+            }
+            provider.BeginInvoke(method, args);
+            return true;
+        }
+
+        /// <summary>
+        /// The culture of a language id such as "en" or "de-DE"; an unknown id gives the invariant
+        /// culture.
+        /// </summary>
+        public static CultureInfo ConvertLanguageIdToCultureInfo(string languageId)
+        {
+            try
+            {
+                return CultureInfo.GetCultureInfo(languageId);
+            }
+            catch (CultureNotFoundException)
+            {
+                return CultureInfo.InvariantCulture;
+            }
+        }
+
+        /// <summary>
+        /// Logs that an object was left to the finalizer instead of being disposed.
+        /// </summary>
+        public static void LogUnexpectedFinalizerWarning(object instance)
+        {
+            Log.Warn(instance, "The instance was not disposed before it was finalized.");
         }
 
         /// <summary>

@@ -6,6 +6,45 @@ namespace ZenbeFen.GenericUI.EddDataTypes
     /// </summary>
     public enum EddEntityType
     {
+        Variable,
+        Menu,
+        Method,
+        WaoGroup,
+        ResponseCodes,
+        Command,
+        Graph,
+        Reference
+    }
+
+    /// <summary>
+    /// Whether a menu works on the device's values or on the offline data.
+    /// </summary>
+    public enum EddAccessType
+    {
+        None,
+        eatONLINE,
+        eatOFFLINE
+    }
+
+    [System.Flags]
+    public enum EddMenuItemQualifiers
+    {
+        None = 0,
+        Assumed = 1,
+        Exit = 2,
+        FirstRowOnly = 4,
+        Hidden = 8,
+        InHierarchy = 16,
+        Read = 32,
+        Skip = 64
+    }
+
+    public enum EddWaveFormType
+    {
+        vwsUnknown,
+        vwsVertical,
+        vwsXYY,
+        vwsXYX
     }
 
     /// <summary>

@@ -65,4 +65,28 @@ namespace ZenbeFen.GenericUI.EddDataTypes
         EddSizeType Height { get; }
         Size ToSize();
     }
+
+    /// <summary>
+    /// One item of a menu: an entity, a static text or a layout break.
+    /// </summary>
+    public interface IEddMenuItem : IComparable
+    {
+    }
+
+    /// <summary>
+    /// One point of a waveform.
+    /// </summary>
+    public interface IEddWaveFormPoint
+    {
+        double X { get; }
+        double Y { get; }
+    }
+
+    /// <summary>
+    /// A variable's value together with the value the device works with.
+    /// </summary>
+    public interface IEddVariableValue
+    {
+        object NativeValue { get; }
+    }
 }

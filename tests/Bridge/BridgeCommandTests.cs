@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using SDKTYPELIBLib;
+using Types;
+using Xunit;
+using HartDtm.Tests.Dtm;
+using DDFDTFrameWork;
+using ZenbeFen.GenericUI.Commands;
+using ZenbeFen.GenericUI.DtmBridge;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.GenericUI.Presentation;
+using ZenbeFen.GenericUI.Presentation.Controls;
+using ZenbeFen.GenericUI.Presentation.Messages;
+
+namespace HartDtm.Tests.Bridge
+{
+    /// <summary>
+    /// The commands the GUI runs through the bridge's command factory.
+    /// </summary>
+    public class BridgeCommandTests
+    {
+        private readonly BridgeSetup _Setup = new BridgeSetup();
+        private static readonly EddMenu Root = new EddMenu("root_menu", null, "Device", "WINDOW", EddAccessType.eatONLINE);
+
+        private IEddCommandFactory Commands
+        {
+            get { return _Setup.Bridge.EddCommandFactory; }
+        }
+
+        /// <summary>
+        /// Executes the menu and answers the init string and modality of the module it opened in.
+        /// </summary>
+        private string Open(IEddMenu menu, DisplayMode? displayMode = null)
+        {
+            string opened = null;
+            _Setup.SdkManager.ModuleOpened += (module, data) =>
+            {
+                Assert.IsType<CEddUserInterface>(module);
+                Assert.Equal("gui", data.ParentModuleId);
+                opened = data.InitString + (data.IsModal ? " modal" : string.Empty);
+            };
+            Assert.Null(BridgeSetup.Run(displayMode == null ? Commands.CreateExecuteCommand(menu) : Commands.CreateExecuteCommand(menu, displayMode.Value)));
+            return opened;
+        }
+
+        [Fact]
+        public void AWrittenValueReachesTheDevice()
+        {
+            EddMenu setup = new EddMenu("setup", Root, "Setup", "GROUP", EddAccessType.eatONLINE);
+
+            Assert.Null(BridgeSetup.Run(Commands.CreateWriteCommand(new EddVariable("damping", setup), 2.0)));
+            Assert.Equal("2", _Setup.SdkManager.Driver.GetValue("damping", eOnOfflineIdx.eIndexOnline));
+            Assert.NotNull(BridgeSetup.Run(Commands.CreateWriteCommand(new EddVariable("setup", Root), 2.0)));
+        }
+
+        [Fact]
+        public void AMenuOpensInANewModuleAsWindowOrAsDialog()
+        {
+            Assert.Equal("RootMenu=setup|AcessType=ONLINE|GuiLayout=Standard|ToolbarMenu=|RootMenuStyle=WINDOW",
+                Open(new EddMenu("setup", Root, "Setup", "GROUP", EddAccessType.eatONLINE)));
+            Assert.Equal("RootMenu=diag_service|AcessType=OFFLINE|GuiLayout=Standard|ToolbarMenu=|RootMenuStyle=DIALOG modal",
+                Open(new EddMenu("diag_service", Root, "Diagnosis", "dialog", EddAccessType.eatOFFLINE)));
+        }
+
+        [Fact]
+        public void ADisplayModeOverridesTheMenusStyle()
+        {
+            Assert.EndsWith("RootMenuStyle=WINDOW", Open(new EddMenu("diag_service", Root, "Diagnosis", "DIALOG", EddAccessType.eatONLINE), DisplayMode.NonModal));
+            Assert.EndsWith("RootMenuStyle=DIALOG modal", Open(new EddMenu("setup", Root, "Setup", "WINDOW", EddAccessType.eatONLINE), DisplayMode.Modal));
+        }
+
+        [Fact]
+        public void AMethodRunsOnlyFromAMenu()
+        {
+            List<string> executed = new List<string>();
+            _Setup.SdkManager.MethodExecuted += executed.Add;
+
+            Assert.Null(BridgeSetup.Run(Commands.CreateExecuteCommand(new EddMethod("loop_test", Root))));
+            Assert.Equal("12", _Setup.SdkManager.Driver.GetValue("pressure", eOnOfflineIdx.eIndexOnline));
+            Assert.NotNull(BridgeSetup.Run(Commands.CreateExecuteCommand(new EddMethod("loop_test", null))));
+            Assert.Equal(new[] { "loop_test" }, executed);
+        }
+
+        [Fact]
+        public void AnObjectTheDeviceLacksFinishesTheCommandWithItsError()
+        {
+            Exception error = BridgeSetup.Run(Commands.CreateExecuteCommand(new EddMenu("no_such_menu", Root, "None", "WINDOW", EddAccessType.eatONLINE)));
+
+            Assert.Equal("Failed to get SDK object ID for: EddMenu no_such_menu.", error.Message);
+            Assert.Equal("Unable perform IEddRefreshCommand command. Not properly implemented.", BridgeSetup.Run(Commands.CreateRefreshCommand(Root)).Message);
+        }
+
+        [Fact]
+        public void LeavingEndsMenusVariablesAndMethods()
+        {
+            EddEditDisplay edit = new EddEditDisplay("range_edit", Root);
+
+            Assert.Null(BridgeSetup.Run(Commands.CreateLeaveCommand(Root)));
+            Assert.Null(BridgeSetup.Run(Commands.CreateLeaveCommand(new EddVariable("damping", Root))));
+            Assert.Null(BridgeSetup.Run(Commands.CreateLeaveCommand(new EddVariable("upper_range_value", edit))));
+            Assert.Null(BridgeSetup.Run(Commands.CreateLeaveCommand(edit)));
+            Assert.Null(BridgeSetup.Run(Commands.CreateLeaveCommand(new EddMethod("loop_test", Root))));
+            Assert.NotNull(BridgeSetup.Run(Commands.CreateLeaveCommand(new EddVariable("damping", null))));
+        }
+
+        [Fact]
+        public void AnEditDisplayShowsItsFormUntilTheFormCloses()
+        {
+            using (DtmSetup setup = new DtmSetup())
+            {
+                setup.UseDataPath("DtmGuiConfiguration.xml", "<C><Setting name='GuiControlFactoryReference' value='" + typeof(FormFactory).AssemblyQualifiedName + "'/></C>");
+                BridgeSetup bridge = new BridgeSetup();
+                List<object> messages = new List<object>();
+                bridge.Gui.MessageReceived += messages.Add;
+                bool finished = false;
+                var command = bridge.Bridge.EddCommandFactory.CreateExecuteCommand(new EddEditDisplay("range_edit", Root));
+                command.Finished += (sender, e) => finished = e.Error == null;
+
+                command.Execute();
+                EditForm form = (EditForm)((GuiDtmShowEmbeddedFormMessage)messages[0]).Form;
+                Assert.Equal("range_edit", form.EditDisplay.EntityName);
+                Assert.False(finished);
+                form.Close();
+                Assert.True(finished && form.Disposed);
+            }
+        }
+
+        /// <summary>
+        /// The control factory a DTM's GUI configuration names, making edit display forms.
+        /// </summary>
+        public sealed class FormFactory : IGuiControlFactory
+        {
+            public IEddEditDisplayForm CreateEddEditDisplayForm()
+            {
+                return new EditForm();
+            }
+        }
+
+        public sealed class EditForm : IEddEditDisplayForm
+        {
+            public IEddEditDisplay EditDisplay;
+            public bool Disposed;
+            public event EventHandler Closed;
+            public void Initialize(IDtmBridge dtmBridge, IEddEditDisplay editDisplay) { EditDisplay = editDisplay; }
+            public void Close() { Closed(this, EventArgs.Empty); }
+            public void Dispose() { Disposed = true; }
+        }
+    }
+}
