@@ -201,11 +201,11 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
                 var managedMenuItem = (item is IEddManagedMenuItem) ?
                     item as IEddManagedMenuItem :
                     item.GetParentManagedMenuItem(false);
-                while (managedMenuItem != null && !managedMenuItem.StyleInfo.IsPageStyle)
+                while (managedMenuItem != null && !managedMenuItem.StyleInfo.IsPage)
                 {
                     managedMenuItem = managedMenuItem.GetParentManagedMenuItem(false);
                 }
-                if (managedMenuItem != null && managedMenuItem.StyleInfo.IsPageStyle)
+                if (managedMenuItem != null && managedMenuItem.StyleInfo.IsPage)
                 {
                     _SelectedPageItemId = managedMenuItem.ItemID;
                     var tabPage = SelectedTabPage as IEddMenuTabPage;

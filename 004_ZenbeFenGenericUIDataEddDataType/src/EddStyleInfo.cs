@@ -1,6 +1,7 @@
 using System;
 using CoDIA.Infrastructure.Logging;
 using ZenbeFen.EddCustomStyle;
+using ZenbeFen.GenericUI.EddDataTypes;
 
 namespace ZenbeFen.GenericUI.Data.EddDataTypes
 {
@@ -8,7 +9,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
     /// Parses a display style keyword into flags. An exact keyword match is tried first,
     /// case-insensitively; otherwise the string is parsed as a plugin style.
     /// </summary>
-    public class EddStyleInfo
+    public class EddStyleInfo : IEddStyleInfo
     {
         #region Public members
 

@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SDKTYPELIBLib;
 using Types;
 using Xunit;
-using HartDtm.Tests.Dtm;
 using DDFDTFrameWork;
 using ZenbeFen.GenericUI.Commands;
-using ZenbeFen.GenericUI.DtmBridge;
 using ZenbeFen.GenericUI.EddDataTypes;
 using ZenbeFen.GenericUI.EddEntities;
-using ZenbeFen.GenericUI.Presentation;
-using ZenbeFen.GenericUI.Presentation.Controls;
+using ZenbeFen.GenericUI.Presentation.DxControls;
 using ZenbeFen.GenericUI.Presentation.Messages;
 
 namespace HartDtm.Tests.Bridge
@@ -107,44 +105,20 @@ namespace HartDtm.Tests.Bridge
         [Fact]
         public void AnEditDisplayShowsItsFormUntilTheFormCloses()
         {
-            using (DtmSetup setup = new DtmSetup())
-            {
-                setup.UseDataPath("DtmGuiConfiguration.xml", "<C><Setting name='GuiControlFactoryReference' value='" + typeof(FormFactory).AssemblyQualifiedName + "'/></C>");
-                BridgeSetup bridge = new BridgeSetup();
-                List<object> messages = new List<object>();
-                bridge.Gui.MessageReceived += messages.Add;
-                bool finished = false;
-                var command = bridge.Bridge.EddCommandFactory.CreateExecuteCommand(new EddEditDisplay("range_edit", Root));
-                command.Finished += (sender, e) => finished = e.Error == null;
+            List<object> messages = new List<object>();
+            _Setup.Gui.MessageReceived += messages.Add;
+            bool finished = false;
+            var command = Commands.CreateExecuteCommand(new EddEditDisplay("range_edit", Root));
+            command.Finished += (sender, e) => finished = e.Error == null;
 
-                command.Execute();
-                EditForm form = (EditForm)((GuiDtmShowEmbeddedFormMessage)messages[0]).Form;
-                Assert.Equal("range_edit", form.EditDisplay.EntityName);
-                Assert.False(finished);
-                form.Close();
-                Assert.True(finished && form.Disposed);
-            }
-        }
-
-        /// <summary>
-        /// The control factory a DTM's GUI configuration names, making edit display forms.
-        /// </summary>
-        public sealed class FormFactory : IGuiControlFactory
-        {
-            public IEddEditDisplayForm CreateEddEditDisplayForm()
-            {
-                return new EditForm();
-            }
-        }
-
-        public sealed class EditForm : IEddEditDisplayForm
-        {
-            public IEddEditDisplay EditDisplay;
-            public bool Disposed;
-            public event EventHandler Closed;
-            public void Initialize(IDtmBridge dtmBridge, IEddEditDisplay editDisplay) { EditDisplay = editDisplay; }
-            public void Close() { Closed(this, EventArgs.Empty); }
-            public void Dispose() { Disposed = true; }
+            command.Execute();
+            EddEditDisplayForm form = (EddEditDisplayForm)((GuiDtmShowEmbeddedFormMessage)messages.Single()).Form;
+            Assert.Equal("range_edit", form.EditDisplay.EntityName);
+            Assert.Same(_Setup.Bridge, form.DtmBridge);
+            Assert.False(finished);
+            form.Show();
+            form.Close();
+            Assert.True(finished && form.IsDisposed);
         }
     }
 }

@@ -9,6 +9,11 @@ namespace CoDIA.Infrastructure.Logging
     /// </summary>
     public static class Log
     {
+        /// <summary>
+        /// Which levels are written; all of them are.
+        /// </summary>
+        public static readonly LogLevels IsEnabledFor = new LogLevels();
+
         public static void Debug(object context, string message)
         {
             Write("DEBUG", context, message);
@@ -50,6 +55,14 @@ namespace CoDIA.Infrastructure.Logging
         internal static string Source(object context)
         {
             return context == null ? string.Empty : context is string ? (string)context : context.GetType().Name;
+        }
+    }
+
+    public class LogLevels
+    {
+        public bool Info(object context)
+        {
+            return true;
         }
     }
 }

@@ -10,6 +10,14 @@ namespace CoDIA.Infrastructure.Logging
         {
             Log.Write("NOT IMPLEMENTED", context, message);
         }
+
+        /// <summary>
+        /// Marks a request that is not supported and is passed over.
+        /// </summary>
+        public static void NotImplementedPass(object context, string message)
+        {
+            Log.Write("NOT SUPPORTED", context, message);
+        }
     }
 
     /// <summary>
@@ -26,5 +34,15 @@ namespace CoDIA.Infrastructure.Logging
         {
             Log.Write("ENTER", context, methodName + "(" + string.Join(", ", args) + ")");
         }
+    }
+}
+
+namespace CoDIA.Infrastructure.Factories
+{
+    /// <summary>
+    /// The namespace is imported by the control factory; nothing in it is used.
+    /// </summary>
+    internal static class NamespacePlaceholder
+    {
     }
 }

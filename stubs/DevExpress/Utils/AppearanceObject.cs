@@ -51,9 +51,23 @@ namespace DevExpress.Utils
     {
         public AppearanceObject(Action changed)
         {
-            _Changed = changed;
-            Options = new AppearanceOptions(changed);
-            TextOptions = new TextOptions(changed);
+            _Changed = () => { if (_UpdateLevel == 0) changed(); };
+            Options = new AppearanceOptions(_Changed);
+            TextOptions = new TextOptions(_Changed);
+        }
+
+        /// <summary>
+        /// Changes between BeginUpdate and EndUpdate are applied once, at EndUpdate.
+        /// </summary>
+        public void BeginUpdate()
+        {
+            _UpdateLevel++;
+        }
+
+        public void EndUpdate()
+        {
+            if (--_UpdateLevel == 0)
+                _Changed();
         }
 
         public Color BackColor { get { return _BackColor; } set { _BackColor = value; _Changed(); } }
@@ -64,6 +78,7 @@ namespace DevExpress.Utils
         public TextOptions TextOptions { get; private set; }
 
         private readonly Action _Changed;
+        private int _UpdateLevel;
         private Color _BackColor, _BackColor2, _BorderColor;
         private Font _Font;
     }

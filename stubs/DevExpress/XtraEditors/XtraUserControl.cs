@@ -1,12 +1,15 @@
 // Stand-in for the DevExpress user control and label: Windows Forms controls that apply their appearance.
 using System.Drawing;
 using System.Windows.Forms;
+using DevExpress.LookAndFeel;
 using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
 {
-    public class XtraUserControl : UserControl
+    public class XtraUserControl : UserControl, ISupportLookAndFeel
     {
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+
         public XtraUserControl()
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
@@ -23,8 +26,10 @@ namespace DevExpress.XtraEditors
     /// <summary>
     /// A label whose appearance sets its colour, font and vertical alignment, with a tool tip.
     /// </summary>
-    public class LabelControl : Label
+    public class LabelControl : Label, ISupportLookAndFeel
     {
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+
         public LabelControl()
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);

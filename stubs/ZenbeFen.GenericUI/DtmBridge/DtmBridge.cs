@@ -45,6 +45,7 @@ namespace ZenbeFen.GenericUI.DtmBridge
         IEddCommandFactory EddCommandFactory { get; }
         IDtmCommandFactory DtmCommandFactory { get; }
         IDtmInfo DtmInfo { get; }
+        event EventHandler Disposed;
         IDtmPluginConnector CreatePluginConnector(string pluginName, object plugin, string initString);
     }
 
@@ -84,6 +85,7 @@ namespace ZenbeFen.GenericUI.DtmBridge
         public IEddCommandFactory EddCommandFactory { get; private set; }
         public IDtmCommandFactory DtmCommandFactory { get; private set; }
         public IDtmInfo DtmInfo { get; private set; }
+        public event EventHandler Disposed;
 
         public bool PrivateDialogsAllowed
         {
@@ -155,6 +157,7 @@ namespace ZenbeFen.GenericUI.DtmBridge
                     ((IDisposable)DtmUserInterface).Dispose();
             }
             IsDisposed = true;
+            Disposed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

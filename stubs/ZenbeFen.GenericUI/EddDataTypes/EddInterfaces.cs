@@ -89,4 +89,12 @@ namespace ZenbeFen.GenericUI.EddDataTypes
     {
         object NativeValue { get; }
     }
+
+    /// <summary>
+    /// The display style of a menu.
+    /// </summary>
+    public interface IEddStyleInfo
+    {
+        bool IsPage { get; }
+    }
 }

@@ -1,0 +1,81 @@
+using System;
+using DevExpress.XtraEditors;
+using ZenbeFen.GenericUI.DtmBridge;
+using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.GenericUI.Presentation.Controls;
+using ZenbeFen.GenericUI.Presentation.DxControls.Controls;
+
+namespace ZenbeFen.GenericUI.Presentation.DxControls
+{
+    public class EddTextBox : GuiTextBox, IEddVariableTextValueEditor
+    {
+    }
+
+    public class EddComboBox : ComboBoxEdit, IEddVariableEnumeratedValueEditor
+    {
+    }
+
+    public class EddCheckListBox : CheckedListBoxControl, IEddVariableBitEnumeratedValueEditor
+    {
+    }
+
+    public class EddImagePictureBox : PictureEdit, IEddImagePictureBox
+    {
+    }
+
+    public class EddChartControl : XtraUserControl, IEddChartControl
+    {
+    }
+
+    public class EddGraphControl : XtraUserControl, IEddGraphControl
+    {
+    }
+
+    public class EddGridControl : XtraUserControl, IEddGridControl
+    {
+    }
+
+    public class EddMethodButton : SimpleButton, IEddMethodButton
+    {
+    }
+
+    public class EddMethodForm : XtraForm, IEddMethodForm
+    {
+    }
+
+    public class EddEditDisplayButton : SimpleButton, IEddEditDisplayButton
+    {
+    }
+
+    public class EddMenuButton : SimpleButton, IEddMenuButton
+    {
+    }
+
+    public class EddStaticText : LabelControl, IEddStaticText
+    {
+    }
+
+    /// <summary>
+    /// A group box showing a menu's elements on its panel.
+    /// </summary>
+    public class EddMenuGroupBox : GroupControl, IEddMenuGroupBox
+    {
+    }
+
+    /// <summary>
+    /// The form of an edit display, titled with the edit display's name.
+    /// </summary>
+    public class EddEditDisplayForm : XtraForm, IEddEditDisplayForm
+    {
+        public IDtmBridge DtmBridge { get; private set; }
+
+        public IEddEditDisplay EditDisplay { get; private set; }
+
+        public void Initialize(IDtmBridge dtmBridge, IEddEditDisplay editDisplay)
+        {
+            DtmBridge = dtmBridge;
+            EditDisplay = editDisplay;
+            Text = editDisplay.EntityName;
+        }
+    }
+}
