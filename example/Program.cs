@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Threading;
+using System.Windows.Forms;
 using CWGenericBase;
 using DDFDTFrameWork;
 using DeviceDriverAccess;
@@ -15,13 +18,16 @@ namespace ExampleFrame
     /// </summary>
     internal static class Program
     {
+        [STAThread]
         private static int Main(string[] args)
         {
             if (args.Length < 1)
             {
-                Console.WriteLine("usage: ExampleFrame <device description file> [<export file>]");
+                Console.WriteLine("usage: ExampleFrame <device description file> [<export file>] [--open <function id> [--screenshot <png file>]]");
                 return 2;
             }
+            int open = Array.IndexOf(args, "--open");
+            int screenshot = Array.IndexOf(args, "--screenshot");
             SimulatedDevice.FileName = args[0];
 
             DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
@@ -61,7 +67,7 @@ namespace ExampleFrame
                 ended.WaitOne(10000);
             }
 
-            if (args.Length > 1)
+            if (args.Length > 1 && !args[1].StartsWith("--"))
             {
                 TextExport export = new TextExport(args[1], dtm);
                 dtm.BrowseModule(export, "root_menu", DATASET.DATASET_ONLINE);
@@ -69,8 +75,50 @@ namespace ExampleFrame
                 Console.WriteLine("Text export written to " + args[1]);
             }
 
+            if (open > 0)
+            {
+                OpenFunction(dtm, int.Parse(args[open + 1]), screenshot > 0 ? args[screenshot + 1] : null);
+            }
+
             dtm.Release();
             return 0;
+        }
+
+        /// <summary>
+        /// Opens the function's GUI in a window, in the container the DTM names for it; with a
+        /// screenshot file the window is saved to it and closed, else it stays until the user
+        /// closes it. Closing asks the module to disconnect.
+        /// </summary>
+        private static void OpenFunction(DDFDTFrameWorkMain dtm, int functionId, string screenshot)
+        {
+            CWGuiContainer container = (CWGuiContainer)CoDIA.Infrastructure.Factories.ComFactory.CreateByProgId(dtm.GetActiveXProgId(string.Empty, functionId));
+            Form window = new Form();
+            window.Text = dtm.Dict(dtm.GetFunctions().GetFunctionEntry(functionId).Label);
+            window.Size = new Size(800, 600);
+            container.Dock = DockStyle.Fill;
+            window.Controls.Add(container);
+            window.FormClosing += (sender, e) => Console.WriteLine("Close: " + container.Close());
+            container.Open(dtm, functionId);
+            Console.WriteLine("Opened function {0} in {1}", functionId, container.Module.GetType().Name);
+            if (screenshot == null)
+            {
+                Application.Run(window);
+                return;
+            }
+            window.Show();
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            using (Bitmap image = new Bitmap(window.Width, window.Height))
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                graphics.CopyFromScreen(window.Location, Point.Empty, window.Size);
+                image.Save(screenshot, ImageFormat.Png);
+            }
+            Console.WriteLine("Screenshot written to " + screenshot);
+            window.Close();
         }
     }
 }

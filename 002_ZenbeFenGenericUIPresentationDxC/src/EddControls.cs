@@ -1,7 +1,9 @@
 using System;
+using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using ZenbeFen.GenericUI.DtmBridge;
 using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.GenericUI.Presentation.Components;
 using ZenbeFen.GenericUI.Presentation.Controls;
 using ZenbeFen.GenericUI.Presentation.DxControls.Controls;
 
@@ -56,10 +58,25 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
     }
 
     /// <summary>
-    /// A group box showing a menu's elements on its panel.
+    /// A group box showing a menu's elements on its panel, as high as they need.
     /// </summary>
-    public class EddMenuGroupBox : GroupControl, IEddMenuGroupBox
+    public class EddMenuGroupBox : GroupControl, IEddMenuGroupBox, IEddMenuPresenter
     {
+        public EddMenuGroupBox()
+        {
+            _MenuPanel = new EddMenuPanel();
+            _MenuPanel.Dock = DockStyle.Fill;
+            _MenuPanel.IsEmbedded = true;
+            Controls.Add(_MenuPanel);
+        }
+
+        public void UpdatePresentation(IEddMenuPresentationComponent presentationComponent)
+        {
+            _MenuPanel.UpdatePresentation(presentationComponent);
+            Height = _MenuPanel.ContentHeight + Height - DisplayRectangle.Height;
+        }
+
+        private readonly EddMenuPanel _MenuPanel;
     }
 
     /// <summary>

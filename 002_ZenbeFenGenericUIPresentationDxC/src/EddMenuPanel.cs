@@ -7,7 +7,7 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
 {
     /// <summary>
     /// Lays out the controls of the elements it is given, one below the other in their order;
-    /// ghost elements are left out.
+    /// ghost elements are left out. An embedded panel is as high as its controls.
     /// </summary>
     public class EddMenuPanel : PanelControl, IEddMenuPanel, IEddMenuPresenter
     {
@@ -24,6 +24,11 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
         /// </summary>
         public bool IsEmbedded { get; set; }
 
+        /// <summary>
+        /// The height the controls laid out need.
+        /// </summary>
+        public int ContentHeight { get; private set; }
+
         public void UpdatePresentation(IEddMenuPresentationComponent presentationComponent)
         {
             UpdatePresentationEmbedded(presentationComponent.PresentationElements);
@@ -37,6 +42,11 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
             {
                 control.Dock = DockStyle.Top;
                 Controls.Add(control);
+            }
+            ContentHeight = Controls.Cast<Control>().Sum(control => control.Height) + Padding.Vertical;
+            if (IsEmbedded)
+            {
+                Height = ContentHeight;
             }
             ResumeLayout();
         }

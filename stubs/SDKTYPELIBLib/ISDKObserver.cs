@@ -3,7 +3,7 @@ namespace SDKTYPELIBLib
 {
     /// <summary>
     /// The standard attributes an object's observers report: a variable's value, validity,
-    /// availability and enumeration list, any object's label and help, a menu's items, a
+    /// availability and enumeration list, any object's label and help, a menu's style and items, a
     /// waveform's points, key points and line type, and an axis' minimum and maximum.
     /// </summary>
     public enum enumSDKStdAttributeObserver
@@ -15,6 +15,7 @@ namespace SDKTYPELIBLib
         StdElementList,
         LABEL_IND,
         HELP_IND,
+        STYLE_IND,
         NTV_DD_MENU_ITEMS_IND,
         vsoSTDVarWaveLineDataObserver,
         vsoSTDVarWaveLineKeyPointObserver,

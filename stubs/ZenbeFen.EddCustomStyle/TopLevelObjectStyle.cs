@@ -31,7 +31,9 @@ namespace ZenbeFen.EddCustomStyle
 
             TopLevelObjectStyle style = new TopLevelObjectStyle();
             style._BaseStyle = document.DocumentElement.GetAttribute("BASE").Trim();
-            style._IsPluginDefined = document.DocumentElement.SelectSingleNode("PLUGIN") != null;
+            XmlElement plugin = (XmlElement)document.DocumentElement.SelectSingleNode("PLUGIN");
+            style._IsPluginDefined = plugin != null;
+            style._PluginProgId = plugin == null ? string.Empty : plugin.GetAttribute("PROGID");
             return style;
         }
 
@@ -42,6 +44,14 @@ namespace ZenbeFen.EddCustomStyle
         public bool IsPluginDefined
         {
             get { return _IsPluginDefined; }
+        }
+
+        /// <summary>
+        /// The ProgId of the plug-in module, empty without a plug-in.
+        /// </summary>
+        public string PluginProgId
+        {
+            get { return _PluginProgId; }
         }
 
         public bool IsBaseStyleEmpty
@@ -95,6 +105,7 @@ namespace ZenbeFen.EddCustomStyle
 
         private string _BaseStyle;
         private bool _IsPluginDefined;
+        private string _PluginProgId = string.Empty;
 
         #endregion
     }

@@ -32,9 +32,9 @@ namespace HartDtm.Tests.Bridge
         {
             BridgeSetup setup = new BridgeSetup();
 
-            Assert.Equal(new[] { "identification Menu None", "process_variables Menu None", "setup Menu None", "diag_service Menu None" }, Items(setup, "root_menu"));
+            Assert.Equal(new[] { "ne107_status Menu None", "identification Menu None", "process_variables Menu None", "setup Menu None", "diag_service Menu None" }, Items(setup, "root_menu"));
             Assert.Equal(new[] { "pressure Variable Read", "pressure_unit Variable None", "pressure_trend Graph None" }, Items(setup, "process_variables"));
-            Assert.Equal(new[] { "text The range maps the pressure onto 4 to 20 mA.", "EddSeparatorMenuItem", "upper_range_value Variable None", "lower_range_value Variable None", "damping Variable None" }, Items(setup, "setup"));
+            Assert.Equal(new[] { "text The range maps the pressure onto 4 to 20 mA.", "EddSeparatorMenuItem", "upper_range_value Variable None", "lower_range_value Variable None", "damping Variable None", "range_edit Reference None" }, Items(setup, "setup"));
             Assert.Equal(new[] { "loop_test Method None" }, Items(setup, "diag_service"));
         }
 
@@ -64,7 +64,7 @@ namespace HartDtm.Tests.Bridge
         public void AnAxisRangeFollowsTheVariableItsMaximumRefersTo()
         {
             BridgeSetup setup = new BridgeSetup();
-            IEddObserver range = Observe<IEddAxisRangeObserver>(setup, "pressure_axis");
+            IEddObserver range = Observe<IEddAxisRangeObserver>(setup, "pressure_trend");
 
             Assert.Equal(new EddRangeInterval(0.0, 10.0), range.Value);
             setup.SdkManager.Driver.SetValue("upper_range_value", eOnOfflineIdx.eIndexOnline, "16");

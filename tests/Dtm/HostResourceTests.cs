@@ -66,7 +66,7 @@ namespace HartDtm.Tests.Dtm
                 setup.UseDevice(device => device.Elements("Variable").Single(v => (string)v.Attribute("Name") == "descriptor").SetAttributeValue("Availability", "false"));
                 ICompResource resource = ConfiguredResource();
 
-                Assert.Equal(new[] { "identification MENU", "process_variables MENU", "setup MENU", "diag_service MENU" }, Rows(resource.GetMenuElements(string.Empty, "root_menu", DATASET.DATASET_ONLINE)));
+                Assert.Equal(new[] { "ne107_status MENU", "identification MENU", "process_variables MENU", "setup MENU", "diag_service MENU" }, Rows(resource.GetMenuElements(string.Empty, "root_menu", DATASET.DATASET_ONLINE)));
                 Assert.Equal(new[] { "tag VAR" }, Rows(resource.GetMenuElements(string.Empty, "identification", DATASET.DATASET_ONLINE)));
                 Assert.Equal(new[] { "loop_test MET" }, Rows(resource.GetMenuElements(string.Empty, "diag_service", DATASET.DATASET_ONLINE)));
                 Assert.Empty(Rows(resource.GetMenuElements(string.Empty, "pressure", DATASET.DATASET_ONLINE)));

@@ -17,7 +17,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 {
 	/// <summary>
 	/// Makes the observers the GUI asks for: the DTM's state on the bridge, and the menu items,
-	/// values, labels, help, axis ranges and waveforms of entities, over the SDK manager's
+	/// values, labels, help, styles, axis ranges and waveforms of entities, over the SDK manager's
 	/// observers for the access type of the root menu.
 	/// </summary>
 	public class SdkObserverManager : ObserverManagerBase, IObserverManager
@@ -65,9 +65,10 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 				return new SdkObserver(this, enumSDKStdAttributeObserver.NTV_VALUE_IND, Attribute(entityName, enumSDKStdAttributeObserver.NTV_VALUE_IND), null, _SynchronizeInvokeProvider);
 			if (observerType == typeof(IEddNumericValueObserver))
 				return NumericValueObserver(entityName, enumSDKStdAttributeObserver.NTV_VALUE_IND);
-			if (observerType == typeof(IEddLabelObserver) || observerType == typeof(IEddHelpObserver))
+			if (observerType == typeof(IEddLabelObserver) || observerType == typeof(IEddHelpObserver) || observerType == typeof(IEddStyleObserver))
 			{
-				enumSDKStdAttributeObserver attribute = observerType == typeof(IEddLabelObserver) ? enumSDKStdAttributeObserver.LABEL_IND : enumSDKStdAttributeObserver.HELP_IND;
+				enumSDKStdAttributeObserver attribute = observerType == typeof(IEddLabelObserver) ? enumSDKStdAttributeObserver.LABEL_IND :
+					observerType == typeof(IEddHelpObserver) ? enumSDKStdAttributeObserver.HELP_IND : enumSDKStdAttributeObserver.STYLE_IND;
 				return new EddLabelObserver(new SdkObserver(this, attribute, Attribute(entityName, attribute), string.Empty, _SynchronizeInvokeProvider));
 			}
 			if (observerType == typeof(IEddAxisRangeObserver))

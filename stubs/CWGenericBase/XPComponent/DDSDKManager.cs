@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using CoDIA.Infrastructure.Factories;
 using CWGenericBase;
 using DeviceDriverAccess;
 using SDKTYPELIBLib;
@@ -86,7 +87,7 @@ namespace XPComponent.DDSDK1Manager
             ISDKMenuModuleInvokeData invokeData = parameter as ISDKMenuModuleInvokeData;
             if (target.Object.Kind == eTLOKind.ekMenu && invokeData != null)
             {
-                ISDKModule module = (ISDKModule)ProgIds.Create(invokeData.ProgId);
+                ISDKModule module = (ISDKModule)ComFactory.CreateByProgId(invokeData.ProgId);
                 module.Initialize(invokeData.ParentModuleId + "/" + target.Object.Name, 0, invokeData.InitString, this);
                 ModuleOpened?.Invoke(module, invokeData);
             }
@@ -192,6 +193,8 @@ namespace XPComponent.DDSDK1Manager
                     return deviceObject.Label;
                 case enumSDKStdAttributeObserver.HELP_IND:
                     return deviceObject.Help;
+                case enumSDKStdAttributeObserver.STYLE_IND:
+                    return deviceObject["Style"];
                 case enumSDKStdAttributeObserver.StdElementList:
                     return Rows(items.Count, 3, (i, column) => column == 0 ? (object)(ulong)items[i].Attribute("Value") : (string)items[i].Attribute(column == 1 ? "Label" : "Help"));
                 case enumSDKStdAttributeObserver.NTV_DD_MENU_ITEMS_IND:
@@ -261,7 +264,7 @@ namespace XPComponent.DDSDK1Manager
 
         /// <summary>
         /// The item's Type (COLUMN_BREAK, ROW_BREAK, SEPARATOR or STATIC_TEXT), else the kind of the
-        /// object it names.
+        /// object it names; an edit display is a reference.
         /// </summary>
         private enumSDKDDMenuItemType ItemType(System.Xml.Linq.XElement item)
         {
@@ -274,6 +277,7 @@ namespace XPComponent.DDSDK1Manager
                 case "Menu": return enumSDKDDMenuItemType.MENU_ITEM_MENU_REF;
                 case "Method": return enumSDKDDMenuItemType.MENU_ITEM_METHOD_REF;
                 case "Graph": return enumSDKDDMenuItemType.MENU_ITEM_PLOTTER_REF;
+                case "EditDisplay": return enumSDKDDMenuItemType.MENU_ITEM_REF_REF;
                 default: return enumSDKDDMenuItemType.MENU_ITEM_VAR_REF;
             }
         }

@@ -36,13 +36,3 @@ namespace CoDIA.Infrastructure.Logging
         }
     }
 }
-
-namespace CoDIA.Infrastructure.Factories
-{
-    /// <summary>
-    /// The namespace is imported by the control factory; nothing in it is used.
-    /// </summary>
-    internal static class NamespacePlaceholder
-    {
-    }
-}

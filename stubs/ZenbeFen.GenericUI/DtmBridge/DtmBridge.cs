@@ -162,46 +162,6 @@ namespace ZenbeFen.GenericUI.DtmBridge
     }
 }
 
-namespace ZenbeFen.GenericUI.Presentation
-{
-    using System.Windows.Forms;
-    using ZenbeFen.GenericUI.DtmBridge;
-
-    /// <summary>
-    /// The GenericUI's user interface control: it counts GUI locks and hands on the messages the
-    /// bridge sends it.
-    /// </summary>
-    public class DtmUserInterface : UserControl, IDtmUserInterface
-    {
-        public IDtmBridge DtmBridge { get; private set; }
-        public int GuiLockLevel { get; private set; }
-        public event EventHandler GuiLockLevelChanged;
-        public event Action<object> MessageReceived;
-
-        public virtual void SendMessage(object message)
-        {
-            MessageReceived?.Invoke(message);
-        }
-
-        public void BeginGuiLock()
-        {
-            GuiLockLevel++;
-            GuiLockLevelChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void EndGuiLock()
-        {
-            GuiLockLevel--;
-            GuiLockLevelChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        public virtual void OnDtmBridgeInitialized(IDtmBridge dtmBridge)
-        {
-            DtmBridge = dtmBridge;
-        }
-    }
-}
-
 namespace ZenbeFen.GenericUI.Data.Resources
 {
     /// <summary>

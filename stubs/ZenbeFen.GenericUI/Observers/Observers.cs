@@ -36,6 +36,8 @@ namespace ZenbeFen.GenericUI.Observers
     public interface IEddLabelObserver : IEddObserver { }
     /// <summary>Asked for by type: an entity's help, as text.</summary>
     public interface IEddHelpObserver : IEddObserver { }
+    /// <summary>Asked for by type: a menu's style, as text.</summary>
+    public interface IEddStyleObserver : IEddObserver { }
     /// <summary>Asked for by type: an axis' range, as an IEddRangeInterval.</summary>
     public interface IEddAxisRangeObserver : IEddObserver { }
     /// <summary>Asked for by type: a waveform's line type, as an EddWaveFormType.</summary>

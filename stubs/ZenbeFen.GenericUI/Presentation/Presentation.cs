@@ -100,7 +100,13 @@ namespace ZenbeFen.GenericUI.Presentation
     public interface IEddMenuGroupBox { }
     public interface IEddMenuPanel { }
     public interface IEddStaticText { }
-    public interface IGuiPluginHost { }
+    /// <summary>
+    /// Shows the control of a plug-in module.
+    /// </summary>
+    public interface IGuiPluginHost
+    {
+        System.Windows.Forms.Control PluginControl { get; set; }
+    }
 
     /// <summary>
     /// A control that presents one component.
