@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 
@@ -84,23 +85,27 @@ namespace CoDIA.Infrastructure.Localization
         {
             if (!_ResourceFiles.ContainsKey(deviceTypeId))
                 _ResourceFiles[deviceTypeId] = new List<ResourceManager>();
-            _Instances[instanceId] = deviceTypeId;
-        }
-
-        public static void UnregisterDeviceType(string deviceTypeId, string instanceId)
-        {
-            _Instances.Remove(instanceId);
         }
 
         /// <summary>
-        /// Adds a compiled resource file of an assembly; a file the assembly does not hold throws.
+        /// The device type's files stay registered for its other instances.
+        /// </summary>
+        public static void UnregisterDeviceType(string deviceTypeId, string instanceId)
+        {
+        }
+
+        /// <summary>
+        /// Adds a compiled resource file of an assembly, once; a file the assembly does not hold
+        /// throws.
         /// </summary>
         public static void RegisterResourceFile(string deviceTypeId, AssemblyName resourceAssembly, string resourceFileName)
         {
             Assembly assembly = Assembly.Load(resourceAssembly);
             if (assembly.GetManifestResourceInfo(resourceFileName) == null)
                 throw new MissingManifestResourceException(resourceFileName + " is not in " + resourceAssembly.Name + ".");
-            _ResourceFiles[deviceTypeId].Add(new ResourceManager(resourceFileName.Substring(0, resourceFileName.Length - ".resources".Length), assembly));
+            string baseName = resourceFileName.Substring(0, resourceFileName.Length - ".resources".Length);
+            if (!_ResourceFiles[deviceTypeId].Any(file => file.BaseName == baseName))
+                _ResourceFiles[deviceTypeId].Add(new ResourceManager(baseName, assembly));
         }
 
         public static IResourceManager GetResourceManager(string deviceTypeId, string instanceId)
@@ -112,7 +117,6 @@ namespace CoDIA.Infrastructure.Localization
 
         private static CultureInfo _CurrentFrameCulture = CultureInfo.InvariantCulture;
         private static readonly Dictionary<string, List<ResourceManager>> _ResourceFiles = new Dictionary<string, List<ResourceManager>>();
-        private static readonly Dictionary<string, string> _Instances = new Dictionary<string, string>();
 
         /// <summary>
         /// Looks each resource up by its id in the registered files, the first that has it wins;
