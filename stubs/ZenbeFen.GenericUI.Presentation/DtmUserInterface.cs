@@ -124,19 +124,24 @@ namespace ZenbeFen.GenericUI.Presentation
             {
                 return PresentPlugin(menu, item, style);
             }
-            IEddMenuItem[] menuItems = (IEddMenuItem[])Observe<IEddMenuItemsObserver>(menu.EntityName).Value;
-            List<IEddPresentationComponent> elements = menuItems.Select(menuItem => PresentItem(menuItem, menu, item)).Where(e => e != null).ToList();
+            IEddPresentationComponent[] elements = PresentItems(menu, item);
             bool hasPages = elements.Any(e => e.Control is IEddMenuTabPage);
             object menuControl = hasPages ? (object)Factory.CreateEddMenuTabControl() : Factory.CreateEddMenuPanel();
             EddMenuPresentationComponent component = new EddMenuPresentationComponent(DtmBridge, item, menuControl);
             ((Control)menuControl).Name = menu.EntityName;
-            component.PresentationElements = elements.ToArray();
+            component.PresentationElements = elements;
             if (menuControl is IEddPresentationElement)
             {
                 ((IEddPresentationElement)menuControl).PresentationComponent = component;
             }
             component.CanRenderPresentationElements = true;
             return component;
+        }
+
+        private IEddPresentationComponent[] PresentItems(IEddMenu menu, IEddManagedItem menuManagedItem)
+        {
+            IEddMenuItem[] menuItems = (IEddMenuItem[])Observe<IEddMenuItemsObserver>(menu.EntityName).Value;
+            return menuItems.Select(menuItem => PresentItem(menuItem, menu, menuManagedItem)).Where(e => e != null).ToArray();
         }
 
         private IEddPresentationComponent PresentItem(IEddMenuItem menuItem, IEddMenu menu, IEddManagedItem menuManagedItem)
@@ -190,8 +195,7 @@ namespace ZenbeFen.GenericUI.Presentation
             EddMenuPresentationComponent component = new EddMenuPresentationComponent(DtmBridge, item, control);
             ((Control)control).Name = menu.EntityName;
             ((Control)control).Text = menu.Label;
-            IEddMenuItem[] menuItems = (IEddMenuItem[])Observe<IEddMenuItemsObserver>(menu.EntityName).Value;
-            component.PresentationElements = menuItems.Select(menuItem => PresentItem(menuItem, menu, item)).Where(e => e != null).ToArray();
+            component.PresentationElements = PresentItems(menu, item);
             if (control is IEddPresentationElement)
             {
                 ((IEddPresentationElement)control).PresentationComponent = component;

@@ -19,6 +19,7 @@ namespace CWGenericBase
 
         protected CWBaseDTM()
         {
+            Components = new DtmComponents(this);
             DtmDataPath = InstallationDataPath;
             Device = SimulatedDevice.Load(SimulatedDevice.FileName);
             ThisDeviceType = new DeviceType(Device);
@@ -32,7 +33,7 @@ namespace CWGenericBase
         public DtmEvents Events { get; } = new DtmEvents();
         public DtmConfiguration Configuration { get; } = new DtmConfiguration();
         public DtmResource Resource { get; } = new DtmResource();
-        public DtmComponents Components { get; } = new DtmComponents();
+        public DtmComponents Components { get; private set; }
         public DtmDelegates Delegates { get; } = new DtmDelegates();
         public clsJobManager JobManager { get; } = new clsJobManager();
         public DeviceType ThisDeviceType { get; private set; }

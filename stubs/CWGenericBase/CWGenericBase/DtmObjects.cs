@@ -80,11 +80,25 @@ namespace CWGenericBase
         }
     }
 
+    /// <summary>
+    /// The DTM's components by name; an SDK manager added to a device description DTM works on
+    /// the DTM's EDD interpreter.
+    /// </summary>
     public class DtmComponents
     {
+        internal DtmComponents(CWBaseDTM dtm)
+        {
+            _Dtm = dtm;
+        }
+
         public void AddComponent(string name, object component)
         {
             _Components[name] = component;
+            XPComponent.DDSDK1Manager.DDSDKManager sdkManager = component as XPComponent.DDSDK1Manager.DDSDKManager;
+            if (sdkManager != null && _Dtm is DDDeviceDTM)
+            {
+                sdkManager.Driver = (DeviceDriverAccess.DeviceDriver)((DDDeviceDTM)_Dtm).DeviceDriver;
+            }
         }
 
         public object GetComponent(string name)
@@ -93,6 +107,7 @@ namespace CWGenericBase
             return _Components.TryGetValue(name, out component) ? component : null;
         }
 
+        private readonly CWBaseDTM _Dtm;
         private readonly Dictionary<string, object> _Components = new Dictionary<string, object>();
     }
 

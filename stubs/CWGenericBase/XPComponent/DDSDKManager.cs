@@ -21,13 +21,13 @@ namespace XPComponent.DDSDK1Manager
         public DDSDKManager()
         {
             Driver = new DeviceDriver(SimulatedDevice.Load(SimulatedDevice.FileName));
-            _Information = new DDInformationOf(Driver.Device);
         }
 
         /// <summary>
-        /// The EDD interpreter whose device values the observers report.
+        /// The EDD interpreter whose values the observers report: the DTM's own once the DTM has
+        /// added the manager to its components.
         /// </summary>
-        public readonly DeviceDriver Driver;
+        public DeviceDriver Driver { get; internal set; }
 
         public object DtmImportExportManager { get; set; }
 
@@ -35,7 +35,7 @@ namespace XPComponent.DDSDK1Manager
 
         public ISDKDDInformation DDInformation
         {
-            get { return _Information; }
+            get { return new DDInformationOf(Driver.Device); }
         }
 
         /// <summary>
@@ -282,7 +282,6 @@ namespace XPComponent.DDSDK1Manager
             }
         }
 
-        private readonly DDInformationOf _Information;
         private readonly Dictionary<string, ISDKInteractionMessageReceiver> _Receivers = new Dictionary<string, ISDKInteractionMessageReceiver>();
 
         #region Objects and observers
