@@ -18,16 +18,17 @@ namespace XPComponent.DDSDK1Manager
     /// </summary>
     public class DDSDKManager : ISDKManager, ISDKUserInteraction, ISDKInteractionMessageMediator, ISDKDDProcessing
     {
-        public DDSDKManager()
-        {
-            Driver = new DeviceDriver(SimulatedDevice.Load(SimulatedDevice.FileName));
-        }
-
         /// <summary>
         /// The EDD interpreter whose values the observers report: the DTM's own once the DTM has
-        /// added the manager to its components.
+        /// added the manager to its components, else one of its own over the device file.
         /// </summary>
-        public DeviceDriver Driver { get; internal set; }
+        public DeviceDriver Driver
+        {
+            get { return _Driver ?? (_Driver = new DeviceDriver(SimulatedDevice.Load(SimulatedDevice.FileName))); }
+            internal set { _Driver = value; }
+        }
+
+        private DeviceDriver _Driver;
 
         public object DtmImportExportManager { get; set; }
 
