@@ -1,5 +1,6 @@
 using System;
 using DDFDTFrameWork;
+using HartDtm.Tests.Dtm;
 using SDKTYPELIBLib;
 using Xunit;
 using XPComponent.DDSDK1Manager;
@@ -9,15 +10,17 @@ using ZenbeFen.GenericUI.DtmBridge.GaldaVo;
 namespace HartDtm.Tests.Bridge
 {
     /// <summary>
-    /// The DTM's GUI module, initialized as a host initializes it on the SDK manager stand-in.
+    /// The DTM's GUI module, initialized as a host initializes it on a DTM's SDK manager, by default
+    /// that of a connected DTM.
     /// </summary>
     internal sealed class BridgeSetup
     {
-        public readonly DDSDKManager SdkManager = new DDSDKManager();
+        public readonly DDSDKManager SdkManager;
         public readonly CEddUserInterface Gui = new CEddUserInterface();
 
-        public BridgeSetup(string initString = "RootMenu=root_menu", bool privateDialogs = true)
+        public BridgeSetup(string initString = "RootMenu=root_menu", bool privateDialogs = true, DDSDKManager sdkManager = null)
         {
+            SdkManager = sdkManager ?? DtmSetup.SdkManagerOf(DtmSetup.ConnectedDtm());
             SdkManager.PrivateDialogsEnabled = privateDialogs;
             ((ISDKModule)Gui).Initialize("gui", 2, initString, SdkManager);
         }

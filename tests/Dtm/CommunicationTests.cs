@@ -98,7 +98,7 @@ namespace HartDtm.Tests.Dtm
         [Fact]
         public void AnUploadCopiesTheDeviceIntoTheOfflineDataAndADownloadTheOtherWay()
         {
-            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            DDFDTFrameWorkMain dtm = DtmSetup.ConnectedDtm();
             DeviceDriver driver = (DeviceDriver)dtm.DeviceDriver;
             List<string> events = new List<string>();
             using (AutoResetEvent finished = new AutoResetEvent(false))
@@ -123,7 +123,7 @@ namespace HartDtm.Tests.Dtm
         [Fact]
         public void ACancelStopsARunningTransferOnly()
         {
-            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            DDFDTFrameWorkMain dtm = DtmSetup.ConnectedDtm();
             List<string> events = new List<string>();
             using (AutoResetEvent ended = new AutoResetEvent(false))
             {

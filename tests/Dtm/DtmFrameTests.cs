@@ -6,16 +6,21 @@ using System.Xml.Linq;
 using CWGenericBase;
 using DDFDTFrameWork;
 using DeviceDriverAccess;
+using HartDtm.Tests.Bridge;
 using Microsoft.Win32;
 using Types;
 using Xunit;
 using ZenbeFen.BaseDefinitions;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.GenericUI.Observers;
 using ZenbeFen.JobManager;
 
 namespace HartDtm.Tests.Dtm
 {
     /// <summary>
-    /// DDFDTFrameWorkMain as a frame drives it, unlicensed as every DTM here is.
+    /// DDFDTFrameWorkMain as a frame drives it, unlicensed as every DTM here is; a test that needs
+    /// the device connects it as the frame does once the licence is checked.
     /// </summary>
     public class DtmFrameTests
     {
@@ -143,8 +148,25 @@ namespace HartDtm.Tests.Dtm
             }
         }
 
+        /// <summary>
+        /// Asks the DTM for online documentation and answers the job once it has ended.
+        /// </summary>
+        private static clsAsyncJob Document(DDFDTFrameWorkMain dtm)
+        {
+            clsAsyncJob ended = null;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                dtm.JobManager.JobEnded += job => { ended = job; done.Set(); };
+
+                Assert.True(dtm.GetDocumentation("documentation", string.Empty));
+                Assert.True(done.WaitOne(10000));
+            }
+            Assert.Equal("JobOnlineDocumentation", ended.Name);
+            return ended;
+        }
+
         [Fact]
-        public void ConnectingIsRefusedWithoutALicence()
+        public void WithoutALicenceTheDtmNeitherConnectsNorReachesTheDevice()
         {
             DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
             List<string> messages = new List<string>();
@@ -155,24 +177,26 @@ namespace HartDtm.Tests.Dtm
             Assert.False(dtm.Connect());
             Assert.Equal(new[] { "The DTM is not licensed." }, messages);
             Assert.False(dtm.Upload("upload"));
+            clsAsyncJob documentation = Document(dtm);
+            Assert.Equal(enumStatus.failed, documentation.Status);
+            Assert.Equal("Up/Download failed.", documentation.ErrorText);
+            Assert.Equal("PT-100", ((DeviceDriver)dtm.DeviceDriver).GetValue("tag", eOnOfflineIdx.eIndexOffline));
+
+            BridgeSetup gui = new BridgeSetup(sdkManager: DtmSetup.SdkManagerOf(dtm));
+            IEddObserver tag = (IEddObserver)gui.Bridge.ObserverManager.GetObserver(typeof(IEddValueObserver), new EddEntity("tag", null));
+            tag.Enabled = true;
+            Assert.Null(tag.Value);
+            EddMenu setup = new EddMenu("setup", null, "Setup", "GROUP", EddAccessType.eatONLINE);
+            Assert.Equal("damping cannot be written: the device is not connected.", BridgeSetup.Run(gui.Bridge.EddCommandFactory.CreateWriteCommand(new EddVariable("damping", setup), 2.0)).Message);
             Assert.True(dtm.Release());
         }
 
         [Fact]
         public void OnlineDocumentationUploadsTheDeviceAndThenEnds()
         {
-            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
-            clsAsyncJob ended = null;
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                dtm.JobManager.JobEnded += job => { ended = job; done.Set(); };
+            DDFDTFrameWorkMain dtm = DtmSetup.ConnectedDtm();
 
-                Assert.True(dtm.GetDocumentation("documentation", string.Empty));
-                Assert.True(done.WaitOne(10000));
-            }
-
-            Assert.Equal("JobOnlineDocumentation", ended.Name);
-            Assert.Equal(enumStatus.done, ended.Status);
+            Assert.Equal(enumStatus.done, Document(dtm).Status);
             Assert.Equal("PT-100-A", ((DeviceDriver)dtm.DeviceDriver).GetValue("tag", eOnOfflineIdx.eIndexOffline));
         }
 

@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Xml.Linq;
 using CWGenericBase;
+using DDFDTFrameWork;
 using DeviceDriverAccess;
+using Xunit;
+using XPComponent.DDSDK1Manager;
+using ZenbeFen.Communication.Hart;
 
 namespace HartDtm.Tests.Dtm
 {
@@ -20,6 +24,23 @@ namespace HartDtm.Tests.Dtm
         public DtmSetup()
         {
             Directory.CreateDirectory(Folder);
+        }
+
+        /// <summary>
+        /// A DTM connected to the device as the frame connects it once the DTM's licence is checked:
+        /// the DTM's communication validates the device over a channel to the device file.
+        /// </summary>
+        public static DDFDTFrameWorkMain ConnectedDtm()
+        {
+            DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            dtm.CommModule.CommunicationReference = new HartChannel(SimulatedDevice.FileName);
+            Assert.True(dtm.CommModule.Connect());
+            return dtm;
+        }
+
+        public static DDSDKManager SdkManagerOf(CWBaseDTM dtm)
+        {
+            return (DDSDKManager)dtm.Components.GetComponent("SDKManager");
         }
 
         /// <summary>

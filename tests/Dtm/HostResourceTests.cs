@@ -75,23 +75,29 @@ namespace HartDtm.Tests.Dtm
         }
 
         [Fact]
-        public void TheTextExportWritesEachMenuAndVariableAndReportsProgress()
+        public void TheTextExportWritesEachMenuAndVariableWithItsEnumerationLabelAndReportsProgress()
         {
             using (DtmSetup setup = new DtmSetup())
             {
-                DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+                DDFDTFrameWorkMain dtm = DtmSetup.ConnectedDtm();
                 List<string> progress = new List<string>();
                 dtm.Events.Progress += (text, percent, visible) => progress.Add(text + " " + percent + " " + visible);
                 dtm.Configure();
                 string file = Path.Combine(setup.Folder, "export.txt");
 
-                TextExport export = new TextExport(file, dtm);
-                dtm.BrowseModule(export, "process_variables", DATASET.DATASET_ONLINE);
-                export.Release();
-
-                Assert.Equal(new[] { "--- Process variables---", "Pressure: 2.5 bar", "Pressure unit: 7 ", "  " }, File.ReadAllLines(file));
+                Assert.Equal(new[] { "--- Process variables---", "Pressure: 2.5 bar", "Pressure unit: bar ", "  " }, Export(dtm, file, DATASET.DATASET_ONLINE));
                 Assert.Equal(new[] { "Export ... 0 True", "Export ... 100 True", "Export ... 100 False" }, progress);
+                ((DeviceDriverAccess.DeviceDriver)dtm.DeviceDriver).SetValue("pressure_unit", Types.eOnOfflineIdx.eIndexOffline, "9");
+                Assert.Equal(new[] { "--- Process variables---", "Pressure: 0 bar", "Pressure unit: 9 ", "  " }, Export(dtm, file, DATASET.DATASET_OFFLINE));
             }
+        }
+
+        private static string[] Export(DDFDTFrameWorkMain dtm, string file, DATASET dataset)
+        {
+            TextExport export = new TextExport(file, dtm);
+            dtm.BrowseModule(export, "process_variables", dataset);
+            export.Release();
+            return File.ReadAllLines(file);
         }
 
         private static IEnumerable<string> Rows(string[,] elements)

@@ -6,6 +6,7 @@ using CoDIA.Infrastructure.Factories;
 using CWGenericBase;
 using DDFDTFrameWork;
 using DevExpress.XtraEditors;
+using HartDtm.Tests.Dtm;
 using SDKModule.NE107Control;
 using SDKTYPELIBLib;
 using Types;
@@ -16,11 +17,12 @@ using ZenbeFen.GenericUI.EddDataTypes;
 namespace HartDtm.Tests.Gui
 {
     /// <summary>
-    /// The DTM's GUI functions opened as the frame opens them, in the container the DTM names.
+    /// The DTM's GUI functions opened as the frame opens them, in the container the DTM names, on a
+    /// connected DTM.
     /// </summary>
     public class GuiFunctionTests
     {
-        private readonly DDFDTFrameWorkMain _Dtm = new DDFDTFrameWorkMain();
+        private readonly DDFDTFrameWorkMain _Dtm = DtmSetup.ConnectedDtm();
 
         private DDSDKManager SdkManager
         {
@@ -88,7 +90,6 @@ namespace HartDtm.Tests.Gui
         public void TheHostedNE107ModuleShowsTheStatusAndItsClickNavigatesTheGui()
         {
             CEddUserInterface gui = Open(2);
-            ((ISDKModule)gui).OnConnectionStatusChange("bus", enumSDKConnectionState.SDKOnline);
             LabelControl indicator = Find<Control>(gui, "ne107_status").Controls.OfType<NE107ControlMain>().Single().Controls[0].Controls.OfType<LabelControl>().Single();
 
             Assert.Equal("     Maintenance required", indicator.Text);

@@ -19,7 +19,7 @@ using XPComponent.DDSDK1Manager;
 namespace HartDtm.Tests.NE107
 {
     /// <summary>
-    /// NE107ControlMain driven as its host drives it, on the SDK manager stand-in.
+    /// NE107ControlMain driven as its host drives it, on the SDK manager of a connected DTM.
     /// </summary>
     public class NE107ControlTests
     {
@@ -28,7 +28,7 @@ namespace HartDtm.Tests.NE107
 
         private NE107ControlMain Start(bool online)
         {
-            _SdkManager = new DDSDKManager();
+            _SdkManager = DtmSetup.SdkManagerOf(DtmSetup.ConnectedDtm());
             _SdkManager.ErrorMessageShown += (module, text) => _Errors.Add(module + ": " + text);
             NE107ControlMain module = new NE107ControlMain();
             module.Initialize("ne107", 0, string.Empty, _SdkManager);

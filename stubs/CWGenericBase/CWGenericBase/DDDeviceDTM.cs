@@ -7,9 +7,12 @@ namespace CWGenericBase
 {
     public abstract class DDDeviceDTM : CWBaseDTM
     {
+        /// <summary>
+        /// The EDD interpreter reaches the device while the DTM's communication is connected.
+        /// </summary>
         protected DDDeviceDTM()
         {
-            _DeviceDriver = new DeviceDriver(Device);
+            _DeviceDriver = new DeviceDriver(Device, () => CommModule != null && CommModule.IsConnected);
         }
 
         public IDeviceDriver DeviceDriver
@@ -27,7 +30,8 @@ namespace CWGenericBase
 
         /// <summary>
         /// The frame's browse of the module: walks the root menus through the DTM's resources and
-        /// reports each menu, variable and method found.
+        /// reports each menu, variable and method found; an enumerated variable's value is given
+        /// as the label the DTM's resources have for it, else as it is.
         /// </summary>
         public void BrowseModule(IBrowseModuleEvents events, string rootMenu, DATASET dataset)
         {
@@ -61,7 +65,11 @@ namespace CWGenericBase
                         break;
                     case "VAR":
                         eOnOfflineIdx dataSet = dataset == DATASET.DATASET_OFFLINE ? eOnOfflineIdx.eIndexOffline : eOnOfflineIdx.eIndexOnline;
-                        events.FoundVariable(name, label, description, _DeviceDriver.GetValue(name, dataSet), Device.Find(name).Unit);
+                        DeviceObject variable = Device.Find(name);
+                        string value = _DeviceDriver.GetValue(name, dataSet);
+                        uint code;
+                        string enumLabel = variable["Type"] == "ENUMERATED" && uint.TryParse(value, out code) ? resource.GetResourceEnumItem(string.Empty, name, code, dataset) : null;
+                        events.FoundVariable(name, label, description, enumLabel ?? value, variable.Unit);
                         break;
                     case "MET":
                         events.FoundMethod(name, label, description);

@@ -29,7 +29,8 @@ namespace DeviceDriverAccess
     /// Interprets the simulated device: top level object ids are the description order from 1 on,
     /// an attribute id is the object id times 1024 plus the attribute index, and an enumeration
     /// entry's label is the attribute 16 plus the entry's position. Offline data starts from the
-    /// description's values; the device holds those with its own values laid over them.
+    /// description's values; the device holds those with its own values laid over them, and is
+    /// read and written only while the DTM's communication is connected.
     /// </summary>
     public sealed class DeviceDriver : IDeviceDriver
     {
@@ -44,9 +45,10 @@ namespace DeviceDriverAccess
         /// </summary>
         private const int _TransactionMilliseconds = 20;
 
-        public DeviceDriver(SimulatedDevice device)
+        public DeviceDriver(SimulatedDevice device, Func<bool> connected)
         {
             Device = device;
+            _Connected = connected;
             foreach (DeviceObject variable in device.Objects.Where(o => o.Kind == eTLOKind.ekParameter))
             {
                 _Offline[variable.Name] = variable["Value"];
@@ -56,31 +58,43 @@ namespace DeviceDriverAccess
 
         public readonly SimulatedDevice Device;
 
+        /// <summary>
+        /// Whether the DTM's communication reaches the device.
+        /// </summary>
+        public bool IsConnected
+        {
+            get { return _Connected(); }
+        }
+
         public string SubDeviceType
         {
             get { return string.Format("DT{0:X4}{1:X4}{2:X2}", Device.ManufacturerId, Device.DeviceType, Device.DeviceRevision); }
         }
 
         /// <summary>
-        /// A variable's value in the offline data or in the device.
+        /// A variable's value in the offline data or in the device; null where there is none, as
+        /// for every device value while the device is not connected.
         /// </summary>
         public string GetValue(string name, eOnOfflineIdx dataSet)
         {
             Dictionary<string, string> values = dataSet == eOnOfflineIdx.eIndexOffline ? _Offline : _Online;
             string value;
-            return values.TryGetValue(name, out value) ? value : null;
+            return (values == _Offline || IsConnected) && values.TryGetValue(name, out value) ? value : null;
         }
 
         /// <summary>
-        /// Writes a variable's value into the offline data, the device, or both.
+        /// Writes a variable's value into the offline data, the device, or both; false when the
+        /// device is to be written and is not connected.
         /// </summary>
-        public void SetValue(string name, eOnOfflineIdx dataSet, string value)
+        public bool SetValue(string name, eOnOfflineIdx dataSet, string value)
         {
+            bool reached = dataSet == eOnOfflineIdx.eIndexOffline || IsConnected;
             if (dataSet != eOnOfflineIdx.eIndexOnline)
                 _Offline[name] = value;
-            if (dataSet != eOnOfflineIdx.eIndexOffline)
+            if (dataSet != eOnOfflineIdx.eIndexOffline && reached)
                 _Online[name] = value;
             ValueChanged?.Invoke(name);
+            return reached;
         }
 
         /// <summary>
@@ -148,14 +162,15 @@ namespace DeviceDriverAccess
 
         /// <summary>
         /// Copies each value in one transaction. A cancel, also one that came before the transfer
-        /// started, stops it before the next value, and the transfer fails.
+        /// started, or a device that is not connected stops it before the next value, and the
+        /// transfer fails.
         /// </summary>
         private bool Transfer(Dictionary<string, string> from, Dictionary<string, string> to)
         {
             foreach (string name in from.Keys.ToList())
             {
                 Thread.Sleep(_TransactionMilliseconds);
-                if (_Cancelled)
+                if (_Cancelled || !IsConnected)
                 {
                     _Cancelled = false;
                     return false;
@@ -171,6 +186,7 @@ namespace DeviceDriverAccess
             return tloId > 0 && tloId <= Device.Objects.Count ? Device.Objects[tloId - 1] : null;
         }
 
+        private readonly Func<bool> _Connected;
         private readonly Dictionary<string, string> _Offline = new Dictionary<string, string>();
         private readonly Dictionary<string, string> _Online = new Dictionary<string, string>();
         private volatile bool _Cancelled;

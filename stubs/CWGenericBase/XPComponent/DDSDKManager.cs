@@ -19,16 +19,10 @@ namespace XPComponent.DDSDK1Manager
     public class DDSDKManager : ISDKManager, ISDKUserInteraction, ISDKInteractionMessageMediator, ISDKDDProcessing
     {
         /// <summary>
-        /// The EDD interpreter whose values the observers report: the DTM's own once the DTM has
-        /// added the manager to its components, else one of its own over the device file.
+        /// The EDD interpreter whose values the observers report: the DTM's own, handed on when the
+        /// DTM adds the manager to its components.
         /// </summary>
-        public DeviceDriver Driver
-        {
-            get { return _Driver ?? (_Driver = new DeviceDriver(SimulatedDevice.Load(SimulatedDevice.FileName))); }
-            internal set { _Driver = value; }
-        }
-
-        private DeviceDriver _Driver;
+        public DeviceDriver Driver { get; internal set; }
 
         public object DtmImportExportManager { get; set; }
 
@@ -79,8 +73,8 @@ namespace XPComponent.DDSDK1Manager
 
         /// <summary>
         /// A menu with invoke data opens in a new module created by its ProgId; a method runs,
-        /// writing the values it assigns into the device; a variable takes the parameter as its
-        /// value.
+        /// writing the values it assigns into the device, and fails while the device is not
+        /// connected; a variable takes the parameter as its value.
         /// </summary>
         public void ExecuteMenuObject(ISDKDDObjectID parentMenuId, ISDKDDObjectID objectId, object parameter, ISDKAsyncStatus status)
         {
@@ -97,7 +91,11 @@ namespace XPComponent.DDSDK1Manager
                 foreach (string assignment in target.Object["Assign"].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] pair = assignment.Split('=');
-                    Driver.SetValue(pair[0].Trim(), eOnOfflineIdx.eIndexOnline, pair[1].Trim());
+                    if (!Driver.SetValue(pair[0].Trim(), eOnOfflineIdx.eIndexOnline, pair[1].Trim()))
+                    {
+                        Fail(status, target.Object.Name + " cannot run: the device is not connected.");
+                        return;
+                    }
                 }
                 MethodExecuted?.Invoke(target.Object.Name);
             }
@@ -135,18 +133,23 @@ namespace XPComponent.DDSDK1Manager
         }
 
         /// <summary>
-        /// Writes a variable's value into the data its object id reaches; anything else fails.
+        /// Writes a variable's value into the data its object id reaches; anything else fails, as
+        /// does a write into the device while it is not connected.
         /// </summary>
         private bool Write(ObjectId target, object value, ISDKAsyncStatus status)
         {
             if (target.Object.Kind != eTLOKind.ekParameter || value == null)
-            {
-                status.ErrorInformation = target.Object.Name + " cannot be executed with " + (value ?? "nothing") + ".";
-                status.Status = enumSDKAsyncStatus.Failed;
-                return false;
-            }
-            Driver.SetValue(target.Object.Name, target.DataSet, Convert.ToString(value, CultureInfo.InvariantCulture));
+                return Fail(status, target.Object.Name + " cannot be executed with " + (value ?? "nothing") + ".");
+            if (!Driver.SetValue(target.Object.Name, target.DataSet, Convert.ToString(value, CultureInfo.InvariantCulture)))
+                return Fail(status, target.Object.Name + " cannot be written: the device is not connected.");
             return true;
+        }
+
+        private static bool Fail(ISDKAsyncStatus status, string errorInformation)
+        {
+            status.ErrorInformation = errorInformation;
+            status.Status = enumSDKAsyncStatus.Failed;
+            return false;
         }
 
         #endregion
@@ -175,10 +178,11 @@ namespace XPComponent.DDSDK1Manager
 
         /// <summary>
         /// An attribute's value as the modules read it: validity and availability as bool, an
-        /// integer value as UInt32, another value as double or text, the enumeration list as rows
-        /// of value (UInt64), label and help, the menu items as rows of name, qualifiers and item
-        /// type, waveform points as rows of x and y, an axis bound as a number or as a reference to
-        /// the variable that holds it.
+        /// integer value as UInt32, another value as double or text, null for a value the data
+        /// does not hold (a device value while the device is not connected), the enumeration list
+        /// as rows of value (UInt64), label and help, the menu items as rows of name, qualifiers
+        /// and item type, waveform points as rows of x and y, an axis bound as a number or as a
+        /// reference to the variable that holds it.
         /// </summary>
         internal object ValueOf(ObjectId objectId, enumSDKStdAttributeObserver attribute)
         {
@@ -214,6 +218,8 @@ namespace XPComponent.DDSDK1Manager
                     return double.TryParse(bound, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (object)number : new ObjectReference(bound);
                 default:
                     string value = Driver.GetValue(deviceObject.Name, objectId.DataSet);
+                    if (value == null)
+                        return null;
                     switch (deviceObject["Type"])
                     {
                         case "ENUMERATED":
