@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using CWGenericBase;
@@ -14,7 +16,8 @@ namespace ExampleFrame
     /// <summary>
     /// Does the frame's part: loads the DTM for a device description file, prints what it tells
     /// the frame, configures it, tries to connect, asks for online documentation and, given an
-    /// export file, writes the text export of the root menu.
+    /// export file, writes the text export of the root menu that the DTM names for its online
+    /// function, from the device while connected, else from the offline data.
     /// </summary>
     internal static class Program
     {
@@ -54,7 +57,8 @@ namespace ExampleFrame
 
             dtm.Configure();
             dtm.CommModule.CommunicationReference = new HartChannel(args[0]);
-            Console.WriteLine("Connect: " + (dtm.Connect() ? "connected" : "not connected"));
+            bool connected = dtm.Connect();
+            Console.WriteLine("Connect: " + (connected ? "connected" : "not connected"));
 
             using (ManualResetEvent ended = new ManualResetEvent(false))
             {
@@ -69,29 +73,40 @@ namespace ExampleFrame
 
             if (args.Length > 1 && !args[1].StartsWith("--"))
             {
+                string rootMenu = dtm.GetFunctions().GetFunctionEntry(2).InitString.Split('|').First(p => p.StartsWith(RootMenuPrefix)).Substring(RootMenuPrefix.Length);
                 TextExport export = new TextExport(args[1], dtm);
-                dtm.BrowseModule(export, "root_menu", DATASET.DATASET_ONLINE);
+                dtm.BrowseModule(export, rootMenu, connected ? DATASET.DATASET_ONLINE : DATASET.DATASET_OFFLINE);
                 export.Release();
                 Console.WriteLine("Text export written to " + args[1]);
             }
 
-            if (open > 0)
-            {
-                OpenFunction(dtm, int.Parse(args[open + 1]), screenshot > 0 ? args[screenshot + 1] : null);
-            }
+            bool opened = open <= 0 || OpenFunction(dtm, int.Parse(args[open + 1]), screenshot > 0 ? args[screenshot + 1] : null);
 
             dtm.Release();
-            return 0;
+            return opened ? 0 : 1;
         }
+
+        private const string RootMenuPrefix = "RootMenu=";
 
         /// <summary>
         /// Opens the function's GUI in a window, in the container the DTM names for it; with a
         /// screenshot file the window is saved to it and closed, else it stays until the user
-        /// closes it. Closing asks the module to disconnect.
+        /// closes it. Closing asks the module to disconnect. False when no container of that kind
+        /// is available.
         /// </summary>
-        private static void OpenFunction(DDFDTFrameWorkMain dtm, int functionId, string screenshot)
+        private static bool OpenFunction(DDFDTFrameWorkMain dtm, int functionId, string screenshot)
         {
-            CWGuiContainer container = (CWGuiContainer)CoDIA.Infrastructure.Factories.ComFactory.CreateByProgId(dtm.GetActiveXProgId(string.Empty, functionId));
+            string containerProgId = dtm.GetActiveXProgId(string.Empty, functionId);
+            CWGuiContainer container;
+            try
+            {
+                container = (CWGuiContainer)CoDIA.Infrastructure.Factories.ComFactory.CreateByProgId(containerProgId);
+            }
+            catch (COMException)
+            {
+                Console.WriteLine("Function {0}: its container {1} is not available", functionId, containerProgId);
+                return false;
+            }
             Form window = new Form();
             window.Text = dtm.Dict(dtm.GetFunctions().GetFunctionEntry(functionId).Label);
             window.Size = new Size(800, 600);
@@ -103,7 +118,7 @@ namespace ExampleFrame
             if (screenshot == null)
             {
                 Application.Run(window);
-                return;
+                return true;
             }
             window.Show();
             for (int i = 0; i < 20; i++)
@@ -119,6 +134,7 @@ namespace ExampleFrame
             }
             Console.WriteLine("Screenshot written to " + screenshot);
             window.Close();
+            return true;
         }
     }
 }
