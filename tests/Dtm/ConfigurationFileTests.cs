@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using DDFDTFrameWork;
 using Xunit;
 
@@ -52,7 +53,8 @@ namespace HartDtm.Tests.Dtm
 
                 Assert.Equal("DTM-HART", info.Name);
                 Assert.Equal("1.00.00.00", info.Version);
-                Assert.True(info.Date > new DateTime(2026, 1, 1));
+                DateTime built = File.GetLastWriteTime(typeof(DDFDTFrameWorkMain).Assembly.Location);
+                Assert.InRange(info.Date, built.AddMinutes(-5), built);
             }
         }
 
