@@ -128,14 +128,26 @@ namespace HartDtm.Tests.Dtm
         }
 
         [Fact]
-        public void ConfigurationGoesOnWithoutTheWindowsLocaleCallAndReadsTheReleaseTimeout()
+        public void ConfigurationWritesTheHostLocaleAndReadsTheReleaseTimeout()
         {
-            DDFDTFrameWorkMain dtm = ConfigureWithReleaseTimeout("4500");
+            string locale = Environment.GetEnvironmentVariable("LC_ALL");
+            try
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", "ja_JP.UTF-8");
+                DDFDTFrameWorkMain dtm = ConfigureWithReleaseTimeout("4500");
 
-            Assert.Equal("0", ((DeviceDriver)dtm.DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
-            Assert.Equal(4500, dtm.Configuration.ReleaseTimeOut);
-            Assert.Equal("Pressure", dtm.Resource.GetResourceLabel(string.Empty, "pressure", DATASET.DATASET_ONLINE));
-            Assert.True(dtm.Configuration.IsInterpreterDTM);
+                Assert.Equal("1041", ((DeviceDriver)dtm.DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
+                Assert.Equal(4500, dtm.Configuration.ReleaseTimeOut);
+                Assert.Equal("Pressure", dtm.Resource.GetResourceLabel(string.Empty, "pressure", DATASET.DATASET_ONLINE));
+                Assert.True(dtm.Configuration.IsInterpreterDTM);
+
+                Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
+                Assert.Equal("1033", ((DeviceDriver)ConfigureWithReleaseTimeout("4500").DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", locale);
+            }
         }
 
         [Fact]
