@@ -18,6 +18,12 @@ namespace SDKTYPELIBLib
     public interface ISDKManager
     {
         ISDKDDInformation DDInformation { get; }
+
+        /// <summary>
+        /// The user role the frame gave the DTM, numbered from observer (0) to administrator (4).
+        /// </summary>
+        int UserRole { get; }
+
         ISDKDDObjectID GetObjectID(enumSDKAccessType access, string objectName);
         ISDKObjectObserver GetObjectObserver(ISDKDDObjectID objectId);
     }

@@ -53,6 +53,17 @@ namespace HartDtm.Tests.Bridge
         }
 
         [Fact]
+        public void AValueTheVariablesTypeOrEnumerationDoesNotTakeIsRefused()
+        {
+            Assert.Equal("Damping does not take the value abc.", BridgeSetup.Run(Commands.CreateWriteCommand(new EddVariable("damping", Root), "abc")).Message);
+            Assert.NotNull(BridgeSetup.Run(Commands.CreateWriteCommand(new EddVariable("__DDC_ADDONS.0.__DDC__HOSTLOCALE", Root), -5)));
+            Assert.NotNull(BridgeSetup.Run(Commands.CreateWriteCommand(new EddVariable("pressure_unit", Root), 9)));
+            Assert.Equal("1", _Setup.SdkManager.Driver.GetValue("damping", eOnOfflineIdx.eIndexOnline));
+            Assert.Null(BridgeSetup.Run(Commands.CreateWriteCommand(new EddVariable("pressure_unit", Root), 12)));
+            Assert.Equal("12", _Setup.SdkManager.Driver.GetValue("pressure_unit", eOnOfflineIdx.eIndexOnline));
+        }
+
+        [Fact]
         public void AMenuOpensInANewModuleAsWindowOrAsDialog()
         {
             Assert.Equal("RootMenu=setup|AcessType=ONLINE|GuiLayout=Standard|ToolbarMenu=|RootMenuStyle=WINDOW",

@@ -28,6 +28,11 @@ namespace XPComponent.DDSDK1Manager
 
         public int MaxReconnectCount { get; set; }
 
+        /// <summary>
+        /// The user role the frame sets on the DTM; maintenance (2) until it sets one.
+        /// </summary>
+        public int UserRole { get; set; } = 2;
+
         public ISDKDDInformation DDInformation
         {
             get { return new DDInformationOf(Driver.Device); }
@@ -47,6 +52,11 @@ namespace XPComponent.DDSDK1Manager
         /// Raised with a method's name when it has run.
         /// </summary>
         public event Action<string> MethodExecuted;
+
+        /// <summary>
+        /// Raised with the name of each menu, edit display or object of theirs that is left.
+        /// </summary>
+        public event Action<string> ObjectLeft;
 
         public ISDKDDObjectID GetObjectID(enumSDKAccessType access, string objectName)
         {
@@ -114,35 +124,67 @@ namespace XPComponent.DDSDK1Manager
 
         public void ExitMenu(ISDKDDObjectID menuId, ISDKAsyncStatus status)
         {
-            status.Status = enumSDKAsyncStatus.Success;
+            Leave(menuId, status);
         }
 
         public void ExitMenuObject(ISDKDDObjectID parentMenuId, ISDKDDObjectID objectId, ISDKAsyncStatus status)
         {
-            status.Status = enumSDKAsyncStatus.Success;
+            Leave(objectId, status);
         }
 
         public void ExitEditDisplay(ISDKDDObjectID editDisplayId, ISDKAsyncStatus status)
         {
-            status.Status = enumSDKAsyncStatus.Success;
+            Leave(editDisplayId, status);
         }
 
         public void ExitEditDisplayObject(ISDKDDObjectID parentEditDisplayId, ISDKDDObjectID objectId, ISDKAsyncStatus status)
         {
+            Leave(objectId, status);
+        }
+
+        private void Leave(ISDKDDObjectID objectId, ISDKAsyncStatus status)
+        {
+            ObjectLeft?.Invoke(((ObjectId)objectId).Object.Name);
             status.Status = enumSDKAsyncStatus.Success;
         }
 
         /// <summary>
         /// Writes a variable's value into the data its object id reaches; anything else fails, as
-        /// does a write into the device while it is not connected.
+        /// do a value that the variable's type or enumeration does not take and a write into the
+        /// device while it is not connected.
         /// </summary>
         private bool Write(ObjectId target, object value, ISDKAsyncStatus status)
         {
+            string text = Convert.ToString(value, CultureInfo.InvariantCulture);
             if (target.Object.Kind != eTLOKind.ekParameter || value == null)
                 return Fail(status, target.Object.Name + " cannot be executed with " + (value ?? "nothing") + ".");
-            if (!Driver.SetValue(target.Object.Name, target.DataSet, Convert.ToString(value, CultureInfo.InvariantCulture)))
+            if (!Takes(target.Object, text))
+                return Fail(status, target.Object.Label + " does not take the value " + text + ".");
+            if (!Driver.SetValue(target.Object.Name, target.DataSet, text))
                 return Fail(status, target.Object.Name + " cannot be written: the device is not connected.");
             return true;
+        }
+
+        /// <summary>
+        /// Whether the variable's type takes the text as a value: a FLOAT a number, an UNSIGNED a
+        /// whole number from 0 on, an ENUMERATED the value of one of its entries, any other type
+        /// any text.
+        /// </summary>
+        private static bool Takes(DeviceObject variable, string text)
+        {
+            double number;
+            uint code;
+            switch (variable["Type"])
+            {
+                case "FLOAT":
+                    return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+                case "UNSIGNED":
+                    return uint.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out code);
+                case "ENUMERATED":
+                    return uint.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out code) && variable.Items.Any(item => (uint)item.Attribute("Value") == code);
+                default:
+                    return true;
+            }
         }
 
         private static bool Fail(ISDKAsyncStatus status, string errorInformation)
