@@ -12,6 +12,7 @@ using SDKTYPELIBLib;
 using SDKTYPELIBLib.Extension.InterModuleCommunication;
 using SDKTYPELIBLib.Extension.InterModuleCommunication.CommonMessages;
 using Xunit;
+using ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer;
 using ZenbeFen.GenericUI.DtmDataTypes;
 using ZenbeFen.GenericUI.Logic.Messages;
 
@@ -115,6 +116,20 @@ namespace HartDtm.Tests.Bridge
             Assert.Equal("     Maintenance required", indicator.Text);
             Assert.Equal(new[] { "language en", "language de", "lock", "unlock" }, plugin.Calls);
             Assert.Equal(new ArrayList { "diag_service" }, ((GuiDtmNavigationAreaOpenMenuMessage)messages.Single()).MenuPath);
+        }
+
+        [Fact]
+        public void AnObserverUserLocksThePlugin()
+        {
+            XPComponent.DDSDK1Manager.DDSDKManager sdkManager = DtmSetup.SdkManagerOf(DtmSetup.ConnectedDtm());
+            sdkManager.UserRole = (int)SdkUserRole.Observer;
+            BridgeSetup setup = new BridgeSetup(sdkManager: sdkManager);
+            RecordedNE107 plugin = new RecordedNE107();
+
+            setup.Bridge.CreatePluginConnector("ne107", plugin, string.Empty);
+
+            Assert.Equal(DtmUserRole.Observer, setup.Bridge.DtmInfo.User.UserRole);
+            Assert.Equal(new[] { "language en", "lock" }, plugin.Calls);
         }
 
         /// <summary>

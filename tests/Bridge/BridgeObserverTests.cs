@@ -61,6 +61,15 @@ namespace HartDtm.Tests.Bridge
         }
 
         [Fact]
+        public void AnEnumerationGivesItsEntries()
+        {
+            BridgeSetup setup = new BridgeSetup();
+
+            Assert.Equal(new[] { new EddEnumItem(7UL, "bar", "Bar"), new EddEnumItem(12UL, "kPa", "Kilopascal") }, (IEddEnumItem[])Observe<IEddEnumItemsObserver>(setup, "pressure_unit").Value);
+            Assert.Empty((IEddEnumItem[])Observe<IEddEnumItemsObserver>(setup, "damping").Value);
+        }
+
+        [Fact]
         public void AnAxisRangeFollowsTheVariableItsMaximumRefersTo()
         {
             BridgeSetup setup = new BridgeSetup();

@@ -5,6 +5,7 @@ using System.Linq;
 using SDKTYPELIBLib;
 
 using ZenbeFen.GenericUI.Data.DtmDataTypes;
+using ZenbeFen.GenericUI.Data.EddDataTypes;
 using ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer;
 using ZenbeFen.GenericUI.DtmBridge.Observers;
 using ZenbeFen.GenericUI.DtmDataTypes;
@@ -17,12 +18,15 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 {
 	/// <summary>
 	/// Makes the observers the GUI asks for: the DTM's state on the bridge, and the menu items,
-	/// values, labels, help, styles, axis ranges and waveforms of entities, over the SDK manager's
-	/// observers for the access type of the root menu.
+	/// values, enumerations, labels, help, styles, axis ranges and waveforms of entities, over the
+	/// SDK manager's observers for the access type of the root menu. The user role is the one the
+	/// frame gave the SDK manager; touch mode is on while the DTM's variable for it is not 0.
 	/// </summary>
 	public class SdkObserverManager : ObserverManagerBase, IObserverManager
 	{
 		#region Private Fields
+		private const string _TouchModeVariable = "__DDC_TouchModeEnabled";
+
 		private readonly SdkDtmBridge _DtmBridge;
 		private readonly ISDKManager _SdkManager;
 		private readonly ISynchronizeInvoke _SynchronizeInvokeProvider;
@@ -54,9 +58,10 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 				return new DtmStateObserver(this, () => new DtmDataSourceInfo(DtmDataSourceType.Online, AccessType == EddAccessType.eatOFFLINE ? DtmDataSourceState.FileDataSource :
 					_DtmBridge.SdkConnectionState == enumSDKConnectionState.SDKOnline ? DtmDataSourceState.Connected : DtmDataSourceState.Disconnected));
 			if (observerType == typeof(IDtmUserInfoObserver))
-				return new DtmStateObserver(this, () => new DtmUserInfo(DtmUserRole.Default));
+				return new DtmStateObserver(this, () => new DtmUserInfo((SdkUserRole)_SdkManager.UserRole == SdkUserRole.Observer ? DtmUserRole.Observer : DtmUserRole.Default));
 			if (observerType == typeof(IDtmTouchModeObserver))
-				return new DtmStateObserver(this, () => false);
+				return new ConvertingObserver(this, enumSDKStdAttributeObserver.NTV_VALUE_IND, GetSdkAttributeObserver(GetSdkObjectObserver(_TouchModeVariable, EddAccessType.eatOFFLINE), enumSDKStdAttributeObserver.NTV_VALUE_IND), false,
+					value => Convert.ToDouble(value) != 0);
 
 			string entityName = ((IEddEntity)context).EntityName;
 			if (observerType == typeof(IEddMenuItemsObserver))
@@ -65,6 +70,8 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 				return new SdkObserver(this, enumSDKStdAttributeObserver.NTV_VALUE_IND, Attribute(entityName, enumSDKStdAttributeObserver.NTV_VALUE_IND), null, _SynchronizeInvokeProvider);
 			if (observerType == typeof(IEddNumericValueObserver))
 				return NumericValueObserver(entityName, enumSDKStdAttributeObserver.NTV_VALUE_IND);
+			if (observerType == typeof(IEddEnumItemsObserver))
+				return new ConvertingObserver(this, enumSDKStdAttributeObserver.StdElementList, Attribute(entityName, enumSDKStdAttributeObserver.StdElementList), new IEddEnumItem[0], EnumItems);
 			if (observerType == typeof(IEddLabelObserver) || observerType == typeof(IEddHelpObserver) || observerType == typeof(IEddStyleObserver))
 			{
 				enumSDKStdAttributeObserver attribute = observerType == typeof(IEddLabelObserver) ? enumSDKStdAttributeObserver.LABEL_IND :
@@ -133,10 +140,38 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 		}
 
 		/// <summary>
+		/// The rows of value, label and help of an enumeration list as its items.
+		/// </summary>
+		private static object EnumItems(object nativeValue)
+		{
+			object[,] rows = (object[,])nativeValue;
+			return Enumerable.Range(0, rows.GetLength(0)).Select(i => (IEddEnumItem)new EddEnumItem(rows[i, 0], (string)rows[i, 1], (string)rows[i, 2])).ToArray();
+		}
+
+		/// <summary>
+		/// Observes an SDK attribute whose native value the given function turns into the value;
+		/// no native value leaves the value as it is.
+		/// </summary>
+		private sealed class ConvertingObserver : SdkObserver, IDtmTouchModeObserver
+		{
+			public ConvertingObserver(SdkObserverManager manager, enumSDKStdAttributeObserver attribute, ISDKObserver sdkObserver, object initialValue, Func<object, object> convert)
+				: base(manager, attribute, sdkObserver, initialValue, manager._SynchronizeInvokeProvider)
+			{
+				AssingParseNativeValueMethod(arguments =>
+				{
+					if (arguments.NativeValue != null)
+						arguments.Value = convert(arguments.NativeValue);
+				});
+			}
+
+			bool IDtmTouchModeObserver.Value { get { return (bool)Value; } }
+		}
+
+		/// <summary>
 		/// One of the DTM's state observers: its value is read from the bridge when enabled and at
 		/// each change of the SDK connection state.
 		/// </summary>
-		private sealed class DtmStateObserver : ObserverBase, IDtmConnectionStateObserver, IDtmDataSourceInfoObserver, IDtmUserInfoObserver, IDtmTouchModeObserver
+		private sealed class DtmStateObserver : ObserverBase, IDtmConnectionStateObserver, IDtmDataSourceInfoObserver, IDtmUserInfoObserver
 		{
 			private readonly SdkDtmBridge _DtmBridge;
 			private readonly Func<object> _State;
@@ -152,7 +187,6 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 			DtmConnectionState IDtmConnectionStateObserver.Value { get { return (DtmConnectionState)Value; } }
 			DtmDataSourceInfo IDtmDataSourceInfoObserver.Value { get { return (DtmDataSourceInfo)Value; } }
 			DtmUserInfo IDtmUserInfoObserver.Value { get { return (DtmUserInfo)Value; } }
-			bool IDtmTouchModeObserver.Value { get { return (bool)Value; } }
 
 			protected override void OnEnabledChanged()
 			{

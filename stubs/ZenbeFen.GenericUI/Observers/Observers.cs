@@ -46,6 +46,8 @@ namespace ZenbeFen.GenericUI.Observers
     public interface IEddWaveFormDataObserver : IEddObserver { }
     /// <summary>Asked for by type: a waveform's key points, as IEddWaveFormPoint[].</summary>
     public interface IEddWaveFormKeyPointsObserver : IEddObserver { }
+    /// <summary>Asked for by type: a variable's enumeration, as IEddEnumItem[].</summary>
+    public interface IEddEnumItemsObserver : IEddObserver { }
 
     public interface IDtmConnectionStateObserver
     {
