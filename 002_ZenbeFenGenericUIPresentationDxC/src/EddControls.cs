@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using ZenbeFen.GenericUI.DtmBridge;
 using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.GenericUI.Observers;
 using ZenbeFen.GenericUI.Presentation.Components;
 using ZenbeFen.GenericUI.Presentation.Controls;
 using ZenbeFen.GenericUI.Presentation.DxControls.Controls;
@@ -80,7 +82,8 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
     }
 
     /// <summary>
-    /// The form of an edit display, titled with the edit display's name.
+    /// The form of an edit display, titled with the edit display's label: each of its variables
+    /// is a row of label and editor, which writes the value through the edit display.
     /// </summary>
     public class EddEditDisplayForm : XtraForm, IEddEditDisplayForm
     {
@@ -92,7 +95,24 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
         {
             DtmBridge = dtmBridge;
             EditDisplay = editDisplay;
-            Text = editDisplay.EntityName;
+            _Presenter = new EddEntityPresenter(dtmBridge);
+            Text = _Presenter.ObservedText<IEddLabelObserver>(editDisplay.EntityName);
+            foreach (Control row in _Presenter.PresentVariables(editDisplay).Reverse())
+            {
+                row.Dock = DockStyle.Top;
+                Controls.Add(row);
+            }
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _Presenter != null)
+            {
+                _Presenter.Release();
+            }
+            base.Dispose(disposing);
+        }
+
+        private EddEntityPresenter _Presenter;
     }
 }

@@ -21,11 +21,14 @@ namespace ZenbeFen.GenericUI.Presentation
 {
     /// <summary>
     /// The GenericUI's user interface control. Once the bridge is ready it shows the root menu of
-    /// its settings with the controls of the bridge's control factory: a variable as its label and
-    /// an editor with its value, a method as a button, a sub-menu by its style (pages as tabs,
-    /// groups as group boxes, windows and dialogs as buttons, plug-ins in a plug-in host), static
-    /// texts, graphs and edit displays. It opens the menu a navigation request names, shows the
-    /// forms it is sent, and is disabled while locked.
+    /// its settings with the controls of the bridge's control factory, in the touch skin and with
+    /// touch tabs while the DTM is in touch mode: a variable as its label and an editor with its
+    /// value, a method as a button, a sub-menu by its style (pages as tabs, groups as group boxes,
+    /// windows and dialogs as buttons, plug-ins in a plug-in host, in a group box for a group
+    /// base style), static texts, separators, graphs and edit displays; hidden items are left
+    /// out. A method or edit display is left when it has run or its form has closed. It opens
+    /// the menu a navigation request names, shows the forms it is sent, and is disabled while
+    /// locked.
     /// </summary>
     public class DtmUserInterface : UserControl, IDtmUserInterface
     {
@@ -67,8 +70,13 @@ namespace ZenbeFen.GenericUI.Presentation
         public virtual void OnDtmBridgeInitialized(IDtmBridge dtmBridge)
         {
             DtmBridge = dtmBridge;
+            _Presenter = new EddEntityPresenter(dtmBridge);
             if (dtmBridge.GuiControlFactory != null)
             {
+                if (dtmBridge.DtmInfo.TouchMode && dtmBridge.GuiControlFactory is IGuiSkinManager)
+                {
+                    ((IGuiSkinManager)dtmBridge.GuiControlFactory).SetSkin(TouchSkinName);
+                }
                 ShowMenu(dtmBridge.GuiConfiguration.DtmSettings.RootMenu);
             }
         }
@@ -80,7 +88,7 @@ namespace ZenbeFen.GenericUI.Presentation
         {
             if (Menu != null)
             {
-                Run(DtmBridge.EddCommandFactory.CreateLeaveCommand(Menu));
+                EddEntityPresenter.Run(DtmBridge.EddCommandFactory.CreateLeaveCommand(Menu));
             }
             Release();
             Menu = CreateMenu(menuName, null);
@@ -108,7 +116,7 @@ namespace ZenbeFen.GenericUI.Presentation
 
         private EddMenu CreateMenu(string name, IEddEntity parent)
         {
-            return new EddMenu(name, parent, ObservedText<IEddLabelObserver>(name), ObservedText<IEddStyleObserver>(name), DtmBridge.GuiConfiguration.DtmSettings.RootMenuAccess);
+            return new EddMenu(name, parent, _Presenter.ObservedText<IEddLabelObserver>(name), _Presenter.ObservedText<IEddStyleObserver>(name), DtmBridge.GuiConfiguration.DtmSettings.RootMenuAccess);
         }
 
         /// <summary>
@@ -129,6 +137,10 @@ namespace ZenbeFen.GenericUI.Presentation
             object menuControl = hasPages ? (object)Factory.CreateEddMenuTabControl() : Factory.CreateEddMenuPanel();
             EddMenuPresentationComponent component = new EddMenuPresentationComponent(DtmBridge, item, menuControl);
             ((Control)menuControl).Name = menu.EntityName;
+            if (menuControl is IEddMenuControl)
+            {
+                ((IEddMenuControl)menuControl).TouchModeEnabled = DtmBridge.DtmInfo.TouchMode;
+            }
             component.PresentationElements = elements;
             if (menuControl is IEddPresentationElement)
             {
@@ -140,7 +152,7 @@ namespace ZenbeFen.GenericUI.Presentation
 
         private IEddPresentationComponent[] PresentItems(IEddMenu menu, IEddManagedItem menuManagedItem)
         {
-            IEddMenuItem[] menuItems = (IEddMenuItem[])Observe<IEddMenuItemsObserver>(menu.EntityName).Value;
+            IEddMenuItem[] menuItems = (IEddMenuItem[])_Presenter.Observe<IEddMenuItemsObserver>(menu.EntityName).Value;
             return menuItems.Select(menuItem => PresentItem(menuItem, menu, menuManagedItem)).Where(e => e != null).ToArray();
         }
 
@@ -153,8 +165,15 @@ namespace ZenbeFen.GenericUI.Presentation
                 text.Text = staticText.Text;
                 return new EddPresentationComponent(new EddManagedItem(null, menuManagedItem), text);
             }
+            if (menuItem is EddSeparatorMenuItem)
+            {
+                Panel line = (Panel)Factory.CreatePanel();
+                line.Height = 2;
+                line.BorderStyle = BorderStyle.Fixed3D;
+                return new EddPresentationComponent(new EddManagedItem(null, menuManagedItem), line);
+            }
             EddEntityMenuItem entityItem = menuItem as EddEntityMenuItem;
-            if (entityItem == null)
+            if (entityItem == null || (entityItem.Qualifiers & EddMenuItemQualifiers.Hidden) != 0)
             {
                 return null;
             }
@@ -164,7 +183,8 @@ namespace ZenbeFen.GenericUI.Presentation
                 case EddEntityType.Menu:
                     return PresentSubMenu(CreateMenu(name, menu), menuManagedItem);
                 case EddEntityType.Variable:
-                    return PresentVariable(new EddVariable(name, menu), menuManagedItem, (entityItem.Qualifiers & EddMenuItemQualifiers.Read) != 0);
+                    EddVariable variable = new EddVariable(name, menu);
+                    return new EddPresentationComponent(new EddManagedItem(variable, menuManagedItem), _Presenter.PresentVariable(variable, (entityItem.Qualifiers & EddMenuItemQualifiers.Read) != 0));
                 case EddEntityType.Method:
                     return PresentButton(Factory.CreateEddMethodButton(), new EddMethod(name, menu), menuManagedItem);
                 case EddEntityType.Reference:
@@ -190,17 +210,25 @@ namespace ZenbeFen.GenericUI.Presentation
             {
                 return PresentButton(Factory.CreateEddMenuButton(), menu, parentItem);
             }
-            object control = style.IsPage ? (object)Factory.CreateEddMenuTabPage() : Factory.CreateEddMenuGroupBox();
             EddManagedMenuItem item = new EddManagedMenuItem(menu, parentItem, style);
+            return PresentFrame(menu, item, style.IsPage ? (object)Factory.CreateEddMenuTabPage() : Factory.CreateEddMenuGroupBox(), PresentItems(menu, item));
+        }
+
+        /// <summary>
+        /// A tab page or group box captioned with the menu's label, over the given elements; a
+        /// group box shows them at once.
+        /// </summary>
+        private IEddPresentationComponent PresentFrame(IEddMenu menu, EddManagedMenuItem item, object control, IEddPresentationComponent[] elements)
+        {
             EddMenuPresentationComponent component = new EddMenuPresentationComponent(DtmBridge, item, control);
             ((Control)control).Name = menu.EntityName;
             ((Control)control).Text = menu.Label;
-            component.PresentationElements = PresentItems(menu, item);
+            component.PresentationElements = elements;
             if (control is IEddPresentationElement)
             {
                 ((IEddPresentationElement)control).PresentationComponent = component;
             }
-            if (style.IsGroup)
+            if (control is IEddMenuGroupBox)
             {
                 component.CanRenderPresentationElements = true;
             }
@@ -213,58 +241,33 @@ namespace ZenbeFen.GenericUI.Presentation
             IGuiPluginHost host = Factory.CreatePluginHost();
             int height = ((Control)module).Height;
             host.PluginControl = (Control)module;
-            ((Control)host).Name = menu.EntityName;
+            ((Control)host).Name = menu.EntityName + "_plugin";
             ((Control)host).Height = height;
             _Connectors.Add(DtmBridge.CreatePluginConnector(menu.EntityName, module, string.Empty));
-            return new EddPresentationComponent(item, host);
+            IEddPresentationComponent component = new EddPresentationComponent(item, host);
+            return style.IsGroup ? PresentFrame(menu, item, Factory.CreateEddMenuGroupBox(), new[] { component }) : component;
         }
 
         /// <summary>
-        /// A label and an editor showing the value; an accepted edit is written, leaving the
-        /// editor leaves the variable. A read-only item shows its value only.
-        /// </summary>
-        private IEddPresentationComponent PresentVariable(EddVariable variable, IEddManagedItem parentItem, bool readOnly)
-        {
-            Control row = (Control)Factory.CreatePanel();
-            Control label = (Control)Factory.CreateLabel();
-            Control editor = readOnly ? (Control)Factory.CreateEddUnknownValuePresenter() : (Control)Factory.CreateEddTextBox();
-            row.Name = variable.EntityName;
-            editor.Name = variable.EntityName + "_value";
-            label.Text = ObservedText<IEddLabelObserver>(variable.EntityName);
-            label.Dock = DockStyle.Left;
-            label.Width = 160;
-            editor.Dock = DockStyle.Fill;
-            row.Height = editor.Height + 4;
-            row.Controls.Add(editor);
-            row.Controls.Add(label);
-
-            IEddObserver value = Observe<IEddValueObserver>(variable.EntityName);
-            EventHandler show = delegate { editor.Text = Convert.ToString(value.Value, System.Globalization.CultureInfo.InvariantCulture); };
-            value.ValueChanged += show;
-            show(value, EventArgs.Empty);
-            if (!readOnly)
-            {
-                editor.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) Run(DtmBridge.EddCommandFactory.CreateWriteCommand(variable, editor.Text)); };
-                editor.Leave += delegate { Run(DtmBridge.EddCommandFactory.CreateLeaveCommand(variable)); };
-            }
-            return new EddPresentationComponent(new EddManagedItem(variable, parentItem), row);
-        }
-
-        /// <summary>
-        /// A button that executes the entity: a method, an edit display or a menu of its own.
+        /// A button that executes the entity: a method or an edit display, which is left when it
+        /// has run or its form has closed, or a menu of its own.
         /// </summary>
         private IEddPresentationComponent PresentButton(object button, IEddEntity entity, IEddManagedItem parentItem)
         {
             Control control = (Control)button;
             control.Name = entity.EntityName;
-            control.Text = ObservedText<IEddLabelObserver>(entity.EntityName);
-            control.Click += delegate { Run(DtmBridge.EddCommandFactory.CreateExecuteCommand(entity)); };
+            control.Text = _Presenter.ObservedText<IEddLabelObserver>(entity.EntityName);
+            control.Click += delegate
+            {
+                EddEntityPresenter.Run(DtmBridge.EddCommandFactory.CreateExecuteCommand(entity),
+                    entity is IEddMenu ? (Action<GuiCommandFinishedEventArgs>)null : e => EddEntityPresenter.Run(DtmBridge.EddCommandFactory.CreateLeaveCommand(entity)));
+            };
             IEddManagedItem item = new EddManagedItem(entity, parentItem);
             return entity is IEddMenu ? new EddMenuPresentationComponent(DtmBridge, item, button) : new EddPresentationComponent(item, button);
         }
 
         /// <summary>
-        /// A graph control captioned with its range and its waveforms.
+        /// A graph control captioned with its range and its waveforms with their key points.
         /// </summary>
         private IEddPresentationComponent PresentGraph(IEddEntity graph, IEddManagedItem parentItem)
         {
@@ -274,14 +277,15 @@ namespace ZenbeFen.GenericUI.Presentation
             caption.Dock = DockStyle.Fill;
             control.Controls.Add(caption);
             control.Height = caption.Height;
-            IEddObserver range = Observe<IEddAxisRangeObserver>(graph.EntityName);
-            IEddMenuItem[] waveforms = (IEddMenuItem[])Observe<IEddMenuItemsObserver>(graph.EntityName).Value;
-            List<string> lines = waveforms.OfType<EddEntityMenuItem>().Select(w => w.EntityRef.EntityName).Select(w => string.Format("{0} {1}, {2} points",
-                ObservedText<IEddLabelObserver>(w), Observe<IEddWaveFormTypeObserver>(w).Value, ((IEddWaveFormPoint[])Observe<IEddWaveFormDataObserver>(w).Value).Length)).ToList();
+            IEddObserver range = _Presenter.Observe<IEddAxisRangeObserver>(graph.EntityName);
+            IEddMenuItem[] waveforms = (IEddMenuItem[])_Presenter.Observe<IEddMenuItemsObserver>(graph.EntityName).Value;
+            List<string> lines = waveforms.OfType<EddEntityMenuItem>().Select(w => w.EntityRef.EntityName).Select(w => string.Format("{0} {1}, {2} points, key points {3}",
+                _Presenter.ObservedText<IEddLabelObserver>(w), _Presenter.Observe<IEddWaveFormTypeObserver>(w).Value, ((IEddWaveFormPoint[])_Presenter.Observe<IEddWaveFormDataObserver>(w).Value).Length,
+                string.Join<IEddWaveFormPoint>(" | ", (IEddWaveFormPoint[])_Presenter.Observe<IEddWaveFormKeyPointsObserver>(w).Value))).ToList();
             EventHandler show = delegate
             {
                 IEddRangeInterval interval = (IEddRangeInterval)range.Value;
-                caption.Text = string.Format("{0}: {1} to {2}; {3}", ObservedText<IEddLabelObserver>(graph.EntityName), interval.Min, interval.Max, string.Join("; ", lines));
+                caption.Text = string.Format("{0}: {1} to {2}; {3}", _Presenter.ObservedText<IEddLabelObserver>(graph.EntityName), interval.Min, interval.Max, string.Join("; ", lines));
             };
             range.ValueChanged += show;
             show(range, EventArgs.Empty);
@@ -290,26 +294,7 @@ namespace ZenbeFen.GenericUI.Presentation
 
         #endregion
 
-        #region Observers and commands
-
-        private IEddObserver Observe<T>(string entityName)
-        {
-            IEddObserver observer = (IEddObserver)DtmBridge.ObserverManager.GetObserver(typeof(T), new EddEntity(entityName, null));
-            observer.Enabled = true;
-            _Observers.Add(observer);
-            return observer;
-        }
-
-        private string ObservedText<T>(string entityName)
-        {
-            return (string)Observe<T>(entityName).Value;
-        }
-
-        private static void Run(IGuiCommand command)
-        {
-            command.Finished += delegate { command.Dispose(); };
-            command.Execute();
-        }
+        #region Observers and plug-ins
 
         private void Release()
         {
@@ -317,12 +302,11 @@ namespace ZenbeFen.GenericUI.Presentation
             {
                 connector.Release();
             }
-            foreach (IEddObserver observer in _Observers)
-            {
-                observer.Dispose();
-            }
             _Connectors.Clear();
-            _Observers.Clear();
+            if (_Presenter != null)
+            {
+                _Presenter.Release();
+            }
         }
 
         private void SetGuiLockLevel(int level)
@@ -332,7 +316,12 @@ namespace ZenbeFen.GenericUI.Presentation
             GuiLockLevelChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        private readonly List<IEddObserver> _Observers = new List<IEddObserver>();
+        /// <summary>
+        /// The skin of touch mode, one of the standard skins.
+        /// </summary>
+        private const string TouchSkinName = "CaramelTouch";
+
+        private EddEntityPresenter _Presenter;
         private readonly List<IDtmPluginConnector> _Connectors = new List<IDtmPluginConnector>();
 
         #endregion

@@ -10,7 +10,8 @@ namespace CWGenericBase
     /// <summary>
     /// The container the frame creates for a DTM function's GUI. It asks the DTM for the
     /// function's module ProgId and init string, creates the module, initializes it with the DTM's
-    /// SDK manager and shows it; a menu the module opens comes up in a window of its own.
+    /// SDK manager and shows it; a menu the module opens comes up in a window of its own, whose
+    /// closing disconnects that menu's module.
     /// </summary>
     [ProgId("CWGUICONTAINER.iDTMGUIContainer")]
     public class CWGuiContainer : UserControl
@@ -35,8 +36,13 @@ namespace CWGenericBase
         /// </summary>
         public enumSDKQueryDisconnectResult Close()
         {
-            enumSDKQueryDisconnectResult result = Module.QueryDisconnect();
-            Module.Disconnect();
+            return Close(Module);
+        }
+
+        private static enumSDKQueryDisconnectResult Close(ISDKModule module)
+        {
+            enumSDKQueryDisconnectResult result = module.QueryDisconnect();
+            module.Disconnect();
             return result;
         }
 
@@ -47,6 +53,7 @@ namespace CWGenericBase
             Control control = (Control)module;
             control.Dock = DockStyle.Fill;
             window.Controls.Add(control);
+            window.FormClosing += delegate { Close(module); };
             window.Show();
         }
     }

@@ -13,7 +13,7 @@ namespace DevExpress.XtraTab
     }
 
     /// <summary>
-    /// The page headers' appearance sets the control's font.
+    /// The page headers' appearance sets the control's font, which the pages do not take.
     /// </summary>
     public class PageAppearance
     {
@@ -33,8 +33,18 @@ namespace DevExpress.XtraTab
             {
                 if (AppearancePage.Header.Options.UseFont && AppearancePage.Header.Font != null)
                     Font = AppearancePage.Header.Font;
+                foreach (TabPage page in TabPages)
+                    page.Font = _PageFont;
             });
         }
+
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            e.Control.Font = _PageFont;
+            base.OnControlAdded(e);
+        }
+
+        private readonly System.Drawing.Font _PageFont = DefaultFont;
 
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public PageAppearance AppearancePage { get; private set; }
