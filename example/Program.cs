@@ -8,14 +8,16 @@ using System.Windows.Forms;
 using CWGenericBase;
 using DDFDTFrameWork;
 using DeviceDriverAccess;
+using XPComponent.DDSDK1Manager;
 using ZenbeFen.BaseDefinitions;
 using ZenbeFen.Communication.Hart;
+using ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer;
 
 namespace ExampleFrame
 {
     /// <summary>
-    /// Does the frame's part: loads the DTM for a device description file, prints what it tells
-    /// the frame, configures it, tries to connect, asks for online documentation and, given an
+    /// Does the frame's part: loads the DTM for a device description file, gives it the user role
+    /// asked for, prints what it tells the frame, configures it, tries to connect, asks for online documentation and, given an
     /// export file, writes the text export of the root menu that the DTM names for its online
     /// function, from the device while connected, else from the offline data.
     /// </summary>
@@ -26,14 +28,25 @@ namespace ExampleFrame
         {
             if (args.Length < 1)
             {
-                Console.WriteLine("usage: ExampleFrame <device description file> [<export file>] [--open <function id> [--screenshot <png file>]]");
+                Console.WriteLine("usage: ExampleFrame <device description file> [<export file>] [--user <role name>] [--open <function id> [--screenshot <png file>]]");
                 return 2;
             }
             int open = Array.IndexOf(args, "--open");
             int screenshot = Array.IndexOf(args, "--screenshot");
+            int user = Array.IndexOf(args, "--user");
             SimulatedDevice.FileName = args[0];
 
             DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();
+            if (user > 0)
+            {
+                SdkUserRole role;
+                if (!Enum.TryParse(args[user + 1], true, out role))
+                {
+                    Console.WriteLine("user roles: " + string.Join(", ", Enum.GetNames(typeof(SdkUserRole))));
+                    return 2;
+                }
+                ((DDSDKManager)dtm.Components.GetComponent("SDKManager")).UserRole = (int)role;
+            }
             dtm.Events.ErrorMessage += text => Console.WriteLine("DTM error message: " + text);
             dtm.Events.Progress += (text, percent, visible) => Console.WriteLine("Progress: {0} {1}%{2}", text, percent, visible ? string.Empty : " (done)");
 
