@@ -87,14 +87,8 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
     /// </summary>
     public class EddEditDisplayForm : XtraForm, IEddEditDisplayForm
     {
-        public IDtmBridge DtmBridge { get; private set; }
-
-        public IEddEditDisplay EditDisplay { get; private set; }
-
         public void Initialize(IDtmBridge dtmBridge, IEddEditDisplay editDisplay)
         {
-            DtmBridge = dtmBridge;
-            EditDisplay = editDisplay;
             _Presenter = new EddEntityPresenter(dtmBridge);
             Text = _Presenter.ObservedText<IEddLabelObserver>(editDisplay.EntityName);
             foreach (Control row in _Presenter.PresentVariables(editDisplay).Reverse())

@@ -18,7 +18,6 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
             _MenuPanel.Dock = DockStyle.Fill;
             _MenuPanel.IsEmbedded = true;
             Controls.Add(_MenuPanel);
-            _LayoutController = new LayoutController(this);
         }
 
         public EddMenuPanel MenuPanel
@@ -63,7 +62,6 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
 
         public void SetParentLayoutController(LayoutController layoutController)
         {
-            _LayoutController.SetParent(layoutController);
         }
 
         public void UpdatePresentation(IEddMenuPresentationComponent presentationComponent)
@@ -72,7 +70,6 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
         }
 
         private readonly EddMenuPanel _MenuPanel;
-        private readonly LayoutController _LayoutController;
         private EddMenuPanel _MixedContent;
         private IEddPresentationComponent _PresentationComponent;
     }

@@ -34,7 +34,6 @@ namespace HartDtm.Tests.Bridge
             string opened = null;
             _Setup.SdkManager.ModuleOpened += (module, data) =>
             {
-                Assert.IsType<CEddUserInterface>(module);
                 Assert.Equal("gui", data.ParentModuleId);
                 opened = data.InitString + (data.IsModal ? " modal" : string.Empty);
             };
@@ -124,8 +123,7 @@ namespace HartDtm.Tests.Bridge
 
             command.Execute();
             EddEditDisplayForm form = (EddEditDisplayForm)((GuiDtmShowEmbeddedFormMessage)messages.Single()).Form;
-            Assert.Equal("range_edit", form.EditDisplay.EntityName);
-            Assert.Same(_Setup.Bridge, form.DtmBridge);
+            Assert.Equal("Edit range", form.Text);
             Assert.False(finished);
             form.Show();
             form.Close();

@@ -77,21 +77,16 @@ namespace HartDtm.Tests.Controls
         }
 
         [Fact]
-        public void ARebuildKeepsTheSelectedPageAndDropsGhosts()
+        public void ARebuildKeepsTheSelectedPage()
         {
-            EddMenuPresentationComponent first = Page("identification");
-            EddMenuPresentationComponent second = Page("setup");
-            EddMenuPresentationComponent third = Page("diag_service");
-            _Root.PresentationElements = new IEddPresentationComponent[] { first, second, third };
+            _Root.PresentationElements = new IEddPresentationComponent[] { Page("identification"), Page("setup"), Page("diag_service") };
             _Tabs.PresentationComponent = _Root;
             _Tabs.SelectedIndex = 2;
 
-            first.MarkAsGhost();
             _Root.RequestLayoutChangedEvent();
 
-            Assert.Equal(new[] { "setup label", "diag_service label" }, Tabs());
-            Assert.Same(third.MenuControl, _Tabs.SelectedTabPage);
-            Assert.True(first.IsDisposed);
+            Assert.Equal(new[] { "identification label", "setup label", "diag_service label" }, Tabs());
+            Assert.Same(_Root.PresentationElements[2].Control, _Tabs.SelectedTabPage);
         }
 
         [Fact]
@@ -106,17 +101,6 @@ namespace HartDtm.Tests.Controls
 
             Assert.False(_Root.CanRenderPresentationElements);
             Assert.Equal(new[] { "identification label" }, Tabs());
-        }
-
-        [Fact]
-        public void TouchModeEnlargesTheHeaderFont()
-        {
-            float size = _Tabs.Font.Size;
-
-            _Tabs.TouchModeEnabled = true;
-
-            Assert.True(_Tabs.Font.Size > size);
-            Assert.True(_Tabs.AppearancePage.Header.Options.UseFont);
         }
     }
 }

@@ -44,40 +44,18 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>
-    /// Coordinates the layout of a menu control with the menu control it sits in: a layout
-    /// request goes up to the outermost one, which lays out its control.
+    /// The layout controller of a menu control and the menu control it sits in; the controls here
+    /// lay themselves out, so nothing is passed between them.
     /// </summary>
     public class LayoutController : IGuiLayoutController
     {
         public LayoutController(Control owner)
         {
-            _Owner = owner;
-        }
-
-        public LayoutController Parent
-        {
-            get { return _Parent; }
         }
 
         public void SetParent(LayoutController parent)
         {
-            _Parent = parent;
         }
-
-        public void RequestLayout()
-        {
-            if (_Parent != null)
-            {
-                _Parent.RequestLayout();
-            }
-            else
-            {
-                _Owner.PerformLayout();
-            }
-        }
-
-        private readonly Control _Owner;
-        private LayoutController _Parent;
     }
 
     /// <summary>

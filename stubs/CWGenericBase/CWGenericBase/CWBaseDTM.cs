@@ -137,11 +137,6 @@ namespace CWGenericBase
             return HandleIDtmActiveXInformation_GetActiveXGuid(functionCall, functionId, ref guid) ? guid : null;
         }
 
-        public bool InvokeFunctionRequest(string invokeId, long functionId, string functionCall)
-        {
-            return HandleIDtm_InvokeFunctionRequest(invokeId, functionId, functionCall);
-        }
-
         public void Configure()
         {
             OnConfigured();

@@ -142,17 +142,12 @@ namespace ZenbeFen.GenericUI.Logic.Components
         public event EventHandler LayoutControllerChanged;
         public event EventHandler Disposed;
 
+        /// <summary>
+        /// No component here becomes a ghost: a menu whose items change is presented anew.
+        /// </summary>
         public bool IsGhost()
         {
-            return _IsGhost;
-        }
-
-        /// <summary>
-        /// Marks the component as one whose item has left the menu tree.
-        /// </summary>
-        public void MarkAsGhost()
-        {
-            _IsGhost = true;
+            return false;
         }
 
         public void Dispose()
@@ -168,8 +163,6 @@ namespace ZenbeFen.GenericUI.Logic.Components
         {
             LayoutControllerChanged?.Invoke(this, EventArgs.Empty);
         }
-
-        private bool _IsGhost;
     }
 
     /// <summary>
@@ -186,9 +179,12 @@ namespace ZenbeFen.GenericUI.Logic.Components
 
         public IDtmBridge DtmBridge { get; private set; }
         public bool UseLabelOverEditorLayout { get; set; }
-        public IGuiLayoutController LayoutController { get; private set; }
         public event EventHandler LayoutChanged;
-        public event EventHandler StyleChanged;
+
+        /// <summary>
+        /// A menu's style does not change while it is shown, so this is never raised.
+        /// </summary>
+        public event EventHandler StyleChanged { add { } remove { } }
 
         public object MenuControl
         {
@@ -220,21 +216,12 @@ namespace ZenbeFen.GenericUI.Logic.Components
 
         public void AssignLayoutController(IGuiLayoutController layoutController)
         {
-            LayoutController = layoutController;
             OnLayoutControllerChanged();
         }
 
         public void RequestLayoutChangedEvent()
         {
             LayoutChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// Tells the menu control that the menu's style changed.
-        /// </summary>
-        public void OnStyleChanged()
-        {
-            StyleChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void Render()
