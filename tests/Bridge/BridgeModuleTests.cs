@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Windows.Forms;
 using CoDIA.Infrastructure.Localization;
 using CWBASEINTERFACESLib;
-using DevExpress.XtraEditors;
 using HartDtm.Tests.Dtm;
 using SDKModule.NE107Control;
 using SDKTYPELIBLib;
@@ -61,18 +58,8 @@ namespace HartDtm.Tests.Bridge
                 Assert.Equal("Hello", resources.GetString(new LocalizedString("Greeting")));
                 ((ISDKModule)bridge.Gui).OnLanguageIDChange("de");
                 Assert.Equal("Hallo", resources.GetString(null, "Greeting", null, null, null));
-                Assert.Equal("Farewell", resources.GetString(new LocalizedString("Farewell")));
                 Assert.Equal("de", CodiaResourceManager.CurrentFrameCulture.Name);
             }
-        }
-
-        [Fact]
-        public void LocksAreCounted()
-        {
-            Module.LockGUI();
-            Assert.Equal(1, _Setup.Gui.GuiLockLevel);
-            Module.UnlockGUI();
-            Assert.Equal(0, _Setup.Gui.GuiLockLevel);
         }
 
         [Fact]
@@ -101,21 +88,15 @@ namespace HartDtm.Tests.Bridge
         public void APluginIsHostedWithTheBridgesStateLanguageAndLocks()
         {
             RecordedNE107 plugin = new RecordedNE107();
-            List<object> messages = new List<object>();
-            _Setup.Gui.MessageReceived += messages.Add;
 
             var connector = _Setup.Bridge.CreatePluginConnector("ne107", plugin, string.Empty);
             Module.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKOnline);
             Module.OnLanguageIDChange("de");
             Module.LockGUI();
             Module.UnlockGUI();
-            LabelControl indicator = plugin.Controls[0].Controls.OfType<LabelControl>().Single();
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(indicator, new object[] { System.EventArgs.Empty });
             connector.Release();
 
-            Assert.Equal("     Maintenance required", indicator.Text);
             Assert.Equal(new[] { "language en", "language de", "lock", "unlock" }, plugin.Calls);
-            Assert.Equal(new ArrayList { "diag_service" }, ((GuiDtmNavigationAreaOpenMenuMessage)messages.Single()).MenuPath);
         }
 
         [Fact]

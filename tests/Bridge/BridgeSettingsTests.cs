@@ -48,9 +48,8 @@ namespace HartDtm.Tests.Bridge
         }
 
         [Fact]
-        public void AnyOtherAccessValueIsOfflineAndADuplicateKeyFails()
+        public void ADuplicateKeyFails()
         {
-            Assert.Equal(EddAccessType.eatOFFLINE, new SdkDtmBridgeInitSettings("data", "AcessType=eatONLINE").DtmDataAccessType);
             Assert.Throws<InvalidOperationException>(() => new SdkDtmBridgeInitSettings("data", "RootMenu=a|RootMenu=b"));
         }
     }

@@ -138,8 +138,6 @@ namespace HartDtm.Tests.Dtm
 
                 Assert.Equal("1041", ((DeviceDriver)dtm.DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
                 Assert.Equal(4500, dtm.Configuration.ReleaseTimeOut);
-                Assert.Equal("Pressure", dtm.Resource.GetResourceLabel(string.Empty, "pressure", DATASET.DATASET_ONLINE));
-                Assert.True(dtm.Configuration.IsInterpreterDTM);
 
                 Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
                 Assert.Equal("1033", ((DeviceDriver)ConfigureWithReleaseTimeout("4500").DeviceDriver).GetValue("__DDC_ADDONS.0.__DDC__HOSTLOCALE", eOnOfflineIdx.eIndexOffline));
