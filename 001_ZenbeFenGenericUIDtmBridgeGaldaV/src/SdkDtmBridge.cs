@@ -131,9 +131,9 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo
         /// </remarks>
         protected override IGuiConfiguration CreateGuiConfiguration()
         {
-            // Settings are rebuilt from the manager's data path and the init string rather than
-            // taken from Initialize.
-            return new SdkGuiConfiguration(new SdkDtmBridgeInitSettings(SdkManager.DDInformation.DataPath, SdkInitString));
+            // The settings given to Initialize, else those of the manager's data path and the
+            // init string of ISDKModule.Initialize.
+            return new SdkGuiConfiguration(_InitSettings ?? new SdkDtmBridgeInitSettings(SdkManager.DDInformation.DataPath, SdkInitString));
         }
 
         /// <summary>

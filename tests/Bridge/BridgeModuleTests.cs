@@ -1,6 +1,9 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using CoDIA.Infrastructure.Localization;
 using CWBASEINTERFACESLib;
 using HartDtm.Tests.Dtm;
@@ -70,6 +73,19 @@ namespace HartDtm.Tests.Bridge
 
             Assert.True(_Setup.Bridge.IsDisposed);
             Assert.True(_Setup.Gui.IsDisposed);
+        }
+
+        [Fact]
+        public void AQueryDisconnectFromTheFramesThreadRunsOnTheUserInterfacesThread()
+        {
+            Func<enumSDKQueryDisconnectResult> fromFrame = () => Task.Run(() => Module.QueryDisconnect()).Result;
+
+            Assert.Equal(enumSDKQueryDisconnectResult.enumSDKQS_VETOCANTRY, fromFrame());
+            Assert.Equal(enumSDKQueryDisconnectResult.enumSDKQS_VETOCANTRY, fromFrame());
+            Assert.False(_Setup.Bridge.IsDisposed);
+            Application.DoEvents();
+            Assert.True(_Setup.Bridge.IsDisposed);
+            Assert.Equal(enumSDKQueryDisconnectResult.enumSDKQS_OK, fromFrame());
         }
 
         [Fact]

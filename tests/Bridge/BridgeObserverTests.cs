@@ -58,6 +58,7 @@ namespace HartDtm.Tests.Bridge
             setup.SdkManager.Driver.SetValue("damping", eOnOfflineIdx.eIndexOnline, "2.5");
             Assert.Equal(1, changes);
             Assert.Equal(0.5, Observe<IEddNumericValueObserver>(new BridgeSetup("AcessType=Offline"), "damping").Value);
+            Assert.IsType<double>(Observe<IEddNumericValueObserver>(setup, "__DDC_ADDONS.0.__DDC__HOSTLOCALE").Value);
         }
 
         [Fact]

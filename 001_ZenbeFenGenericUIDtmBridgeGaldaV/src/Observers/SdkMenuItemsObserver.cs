@@ -87,10 +87,15 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
         public override void Kill()
         {
             base.Kill();
-            // Kill empties the cache without disposing the label observers, unlike Dispose.
+            // Kill releases the label observers, as Dispose does, and empties the cache.
             // Setting it to null also stops the parse from creating new ones.
             if (_StaticTextObservers != null)
             {
+                foreach (EddLabelObserver observer in _StaticTextObservers.Values)
+                {
+                    observer.ValueChanged -= OnStaticTextItemObserverValueChanged;
+                    observer.Dispose();
+                }
                 _StaticTextObservers.Clear();
                 _StaticTextObservers = null;
             }

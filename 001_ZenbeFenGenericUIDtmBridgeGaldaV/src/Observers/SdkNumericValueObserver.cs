@@ -123,11 +123,10 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
                     }
                     else if (GuiHelper.IsNumeric(arguments.NativeValue))
                     {
-                        object nativeValueAsDouble = arguments.NativeValue;
+                        object nativeValueAsDouble = Convert.ToDouble(arguments.NativeValue);
                         object value = arguments.Value;
-                        // The value is replaced when it is null, has a different boxed type, or
-                        // compares unequal. For example, a stored 5 (Int32) against a native 5.0
-                        // (Double) counts as a change even though the numbers are equal.
+                        // Every numeric type is stored as a double. The value is replaced when it
+                        // is null, has a different boxed type, or compares unequal.
                         if (value == null || value.GetType() != nativeValueAsDouble.GetType() || ((IComparable)value).CompareTo((IComparable)nativeValueAsDouble) != 0)
                         {
                             arguments.Value = nativeValueAsDouble;

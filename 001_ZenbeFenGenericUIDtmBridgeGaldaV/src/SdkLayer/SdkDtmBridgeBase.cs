@@ -574,14 +574,18 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer
                 bool invoked = false;
                 // Marshals only on the first call from a foreign thread: the bridge is marked
                 // disposing, the frame is told to try again, and the same method re-runs on the UI
-                // thread.
-                if (DtmUserInterface is ISynchronizeInvoke && ((ISynchronizeInvoke)DtmUserInterface).InvokeRequired && _DisconnectResult == SDKTYPELIBLib.enumSDKQueryDisconnectResult.enumSDKQS_VETO)
+                // thread. A retry from a foreign thread answers what that run has set so far.
+                if (DtmUserInterface is ISynchronizeInvoke && ((ISynchronizeInvoke)DtmUserInterface).InvokeRequired)
                 {
-                    SetDisposing();
-                    // Changing the sentinel away from VETO keeps the re-entered call on the UI
-                    // thread from marshalling again.
-                    _DisconnectResult = SDKTYPELIBLib.enumSDKQueryDisconnectResult.enumSDKQS_VETOCANTRY;
-                    invoked = GuiHelper.SafeBeginInvoke((ISynchronizeInvoke)DtmUserInterface, new GuiMethodInvoker(SdkModuleQueryDisconnectInternal), null);
+                    invoked = true;
+                    if (_DisconnectResult == SDKTYPELIBLib.enumSDKQueryDisconnectResult.enumSDKQS_VETO)
+                    {
+                        SetDisposing();
+                        // Changing the sentinel away from VETO keeps the re-entered call on the UI
+                        // thread from marshalling again.
+                        _DisconnectResult = SDKTYPELIBLib.enumSDKQueryDisconnectResult.enumSDKQS_VETOCANTRY;
+                        invoked = GuiHelper.SafeBeginInvoke((ISynchronizeInvoke)DtmUserInterface, new GuiMethodInvoker(SdkModuleQueryDisconnectInternal), null);
+                    }
                 }
 
                 if (!invoked)
