@@ -211,8 +211,8 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
                     var tabPage = SelectedTabPage as IEddMenuTabPage;
                     // Nothing is selected again when the current tab already shows the wanted
                     // page, which avoids a needless selection event.
-                    if (tabPage != null && tabPage.PresentationComponent != null
-                        && tabPage.PresentationComponent.ManagedItem.ItemID != managedMenuItem.ItemID)
+                    if (tabPage == null || tabPage.PresentationComponent == null
+                        || tabPage.PresentationComponent.ManagedItem.ItemID != managedMenuItem.ItemID)
                     {
                         for (int i = 0; i < TabPages.Count; i++)
                         {
@@ -639,7 +639,7 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
                                 {
                                     Log.Info(this, String.Format("Coming to page {0} with {1} items, {2} items in parent, visible = {3},  _SelectedPageItemId {4}" +
                                         "menu selected = {5}, menu expanded = {6} parent menu selected = {7}, parent menu expanded = {8}, node focused {9}",
-                                        thisEddManagedMenuItem.RelatedTreeNode.Label,
+                                        thisEddManagedMenuItem.RelatedTreeNode != null ? thisEddManagedMenuItem.RelatedTreeNode.Label : null,
                                         thisCount,
                                         parentCount,
                                         true,

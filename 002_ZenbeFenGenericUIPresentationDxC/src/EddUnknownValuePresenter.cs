@@ -233,6 +233,7 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
 				{
 					this._PreferredMaxWidth = value;
 					this.MaximumSize = new Size(value, 0);
+					this.UpdateLayout();
 				}
 			}
 		}

@@ -79,6 +79,7 @@ namespace HartDtm.Tests.Controls
         [Fact]
         public void ARebuildKeepsTheSelectedPage()
         {
+            _RootItem.RelatedTreeNode = new DtmNavigationTreeNode();
             _Root.PresentationElements = new IEddPresentationComponent[] { Page("identification"), Page("setup"), Page("diag_service") };
             _Tabs.PresentationComponent = _Root;
             _Tabs.SelectedIndex = 2;

@@ -27,6 +27,8 @@ namespace HartDtm.Tests.Controls
             presenter.PreferredMaxWidth = 50;
             presenter.Value = "a value that is much wider than the maximum width";
             Assert.Equal(50, presenter.Width);
+            presenter.PreferredMaxWidth = 0;
+            Assert.True(presenter.Width > 50);
 
             presenter.BrowseOnly = true;
             Assert.False(presenter.Properties.AllowFocused);

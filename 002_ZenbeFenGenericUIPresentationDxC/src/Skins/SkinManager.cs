@@ -18,14 +18,17 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls.Skins
         {
             if (DevExpress.Skins.SkinManager.Default.Skins[SkinManager.RegularSkinName] == null)
             {
-                Stream stream =
+                Assembly assembly;
+                using (Stream stream =
                     typeof(SkinManager).Assembly.GetManifestResourceStream(
-                        "ZenbeFen.GenericUI.Presentation.DxControls.Skins.DxControlsSkins.ZenbeFen.GenericUI.Presentation.DxControls.Skins.dll");
-                // A single Read call is used and its return count is not checked.
-                byte[] buffer = new byte[stream.Length];
-                stream.Read(buffer, 0, buffer.Length);
-                // Loading the assembly from bytes means no skin DLL has to be present on disk.
-                Assembly assembly = Assembly.Load(buffer);
+                        "ZenbeFen.GenericUI.Presentation.DxControls.Skins.DxControlsSkins.ZenbeFen.GenericUI.Presentation.DxControls.Skins.dll"))
+                {
+                    // A single Read call is used and its return count is not checked.
+                    byte[] buffer = new byte[stream.Length];
+                    stream.Read(buffer, 0, buffer.Length);
+                    // Loading the assembly from bytes means no skin DLL has to be present on disk.
+                    assembly = Assembly.Load(buffer);
+                }
 
                 bool registered = DevExpress.Skins.SkinManager.Default.RegisterAssembly(assembly);
                 // Registration failure is only asserted, and the default skin name is still set
