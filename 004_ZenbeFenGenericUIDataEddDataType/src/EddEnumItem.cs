@@ -156,8 +156,9 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
         /// </returns>
         public override int GetHashCode()
         {
-            // A null icon contributes 0 to the hash.
-            return Value.GetHashCode() ^ Label.GetHashCode() ^ Help.GetHashCode() ^ (Icon != null ? Icon.GetHashCode() : 0);
+            // Label and help are hashed ignoring case, as CompareTo compares them. A null icon
+            // contributes 0 to the hash.
+            return Value.GetHashCode() ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(Label) ^ StringComparer.InvariantCultureIgnoreCase.GetHashCode(Help) ^ (Icon != null ? Icon.GetHashCode() : 0);
         }
 
         #endregion

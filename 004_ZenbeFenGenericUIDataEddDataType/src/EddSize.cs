@@ -155,7 +155,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
         /// Pixel widths indexed by the integer value of the width; the table length (7) must cover
         /// every width value.
         /// </summary>
-        private static readonly int[] _EddWidthToPixel = new[] { 200, 300, 400, 550, 600, 700, 800 };
+        private static readonly int[] _EddWidthToPixel = new[] { 200, 300, 400, 500, 600, 700, 800 };
         /// <summary>
         /// Pixel heights indexed by the integer value of the height; e.g. index 2 gives 400 x 320
         /// when both values are 2.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -51,6 +52,7 @@ namespace HartDtm.Tests.EddDataTypes
             Assert.Equal(string.Empty, one.Help);
             Assert.True(one.CompareTo(new EddEnumItem((byte)2, "A", "")) < 0);
             Assert.Equal(one, new EddEnumItem(1UL, "ONE", ""));
+            Assert.Contains(new EddEnumItem(1UL, "ONE", ""), new HashSet<EddEnumItem> { one });
             Assert.True(one.CompareTo(new EddEnumItem(1L, "Two", "")) < 0);
             Assert.Throws<ArgumentException>(() => new EddEnumItem(1.5, "half", ""));
             Assert.Throws<ArgumentNullException>(() => new EddEnumItem(null, "none", ""));
@@ -68,7 +70,7 @@ namespace HartDtm.Tests.EddDataTypes
         [Fact]
         public void SizesConvertToPixelsFromTheirTables()
         {
-            Assert.Equal(new Size(550, 400), EddSize.Default.ToSize());
+            Assert.Equal(new Size(500, 400), EddSize.Default.ToSize());
             Assert.Equal(new Size(200, 720), new EddSize(EddSizeType.XXSmall, EddSizeType.XXLarge).ToSize());
             Assert.True(new EddSize(EddSizeType.Small, EddSizeType.Large).CompareTo(new EddSize(EddSizeType.Medium, EddSizeType.Small)) < 0);
             Assert.Equal(new EddSize(EddSizeType.Medium, EddSizeType.Medium), EddSize.Default);
