@@ -134,7 +134,7 @@ namespace SDKModule.NE107Control
 			}
 			if (_IndicatorHelp != null)
 			{
-				_IndicatorLabels.Clear();
+				_IndicatorHelp.Clear();
 			}
 			_IndicatorLabels = null;
 			_IndicatorHelp = null;
@@ -397,9 +397,10 @@ namespace SDKModule.NE107Control
 		void ReadConfiguration(DeviceTypeInformation dataPath)
 		{
 			string sPath = dataPath.DataPath + _sConfigurationFilePath;
-			StreamReader file = new StreamReader(sPath);
+			StreamReader file = null;
 			try
 			{
+				file = new StreamReader(sPath);
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
 				doc.Load(file);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -147,13 +146,15 @@ namespace HartDtm.Tests.NE107
         }
 
         [Fact]
-        public void WithoutItsConfigurationFileTheModuleCannotStart()
+        public void WithoutItsConfigurationFileTheModuleStartsOnItsDefaultObjects()
         {
             using (DtmSetup setup = new DtmSetup())
             {
                 setup.UseDataPath();
+                Start(true);
 
-                Assert.ThrowsAny<IOException>(() => Start(true));
+                Assert.NotEmpty(_Errors);
+                Assert.All(_Errors, error => Assert.EndsWith(" of object NE107_status failed.", error));
             }
         }
 

@@ -91,7 +91,10 @@ namespace SDKModule.NE107Control.UserControl
 			System.Type assemblyInformation = this.GetType();
 			Stream imageStream = assemblyInformation.Assembly.GetManifestResourceStream(assemblyInformation, nameResource);
 			System.Drawing.Bitmap newImage = new System.Drawing.Bitmap(imageStream);
+			System.Drawing.Image oldImage = this._NE107Classification.Image;
 			this._NE107Classification.Image = newImage;
+			if (oldImage != null)
+				oldImage.Dispose();
 		}
 		//---------------------------------------------------
 		const string cImageExtension = ".png";
