@@ -283,6 +283,10 @@ namespace DDFDTFrameWork
                     Tracer.Trace(TRACE_MODULE.TM_CWGENERIC_BASE, TRACE_LEVEL.TL_ERROR,
                       "+-> reading value from Windows Registry Key '" + ParameterName + "' failed !!");
                 }
+                finally
+                {
+                    regKey.Close();
+                }
 
             }
 

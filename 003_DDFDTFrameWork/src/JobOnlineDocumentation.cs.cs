@@ -133,10 +133,9 @@ namespace DDFDTFrameWork
 		/// <param name="o"></param>
 		private static void execUpDownload(object o)
 		{
+			CallUpDownloadContainer p = o as CallUpDownloadContainer;
 			try
 			{
-				CallUpDownloadContainer p = o as CallUpDownloadContainer;
-
 				if (p != null)
 				{
 					IDeviceDriver deviceDriver = p.GetDeviceDriver();
@@ -147,6 +146,8 @@ namespace DDFDTFrameWork
 			}
 			catch (Exception)
 			{
+				// The job moves on to its error step before the user is told.
+				p.Job.SignalCreateClientJobIsDone(false);
 				System.Windows.Forms.MessageBox.Show(CHostResource._cstrFatalExceptionMessage, CHostResource._cstrFatalExceptionTitel);    // Fatal error messsage
 			}
 		}

@@ -75,10 +75,9 @@ namespace DDFDTFrameWork
 		/// </summary>
 		private static void execPerformUpload(object o)
 		{
+			CallUpDownloadContainer tmp = (CallUpDownloadContainer)o;
 			try
 			{
-				CallUpDownloadContainer tmp = (CallUpDownloadContainer)o;
-
 				IDeviceDriver deviceDriver = tmp.GetDeviceDriver();
 
 				bool bResult = deviceDriver.PerformUploadFromDevice();
@@ -92,15 +91,21 @@ namespace DDFDTFrameWork
 					else
 						tmp.DtmModule.Events.OnUploadCancelled(tmp.InvokeID);
 
-					// Both flags are reset here so the next upload or download starts clean. This
-					// reset happens only on the success path; if an exception is thrown,
-					// _UploadDownloadActive stays true.
+					// Both flags are reset here so the next upload or download starts clean; a
+					// thrown exception resets them in the catch below.
 					tmp.CommModule._UploadDownloadCancelled = false;
 					tmp.CommModule._UploadDownloadActive = false;
 				}
 			}
 			catch (Exception e)
 			{
+				// The transfer ends as failed before the user is told.
+				lock (tmp.CommModule._UploadDownloadSyncObject)
+				{
+					tmp.CommModule._UploadDownloadCancelled = false;
+					tmp.CommModule._UploadDownloadActive = false;
+				}
+				tmp.DtmModule.Events.OnUploadFinished(tmp.InvokeID, false);
 				MessageBox.Show("The iDTM HART is not working anymore. Please restart the iDTM.", "iDTM HART fatal exception");
 			}
 		}
@@ -120,10 +125,9 @@ namespace DDFDTFrameWork
 		/// </summary>
 		private static void execPerformDownload(object o)
 		{
+			CallUpDownloadContainer tmp = (CallUpDownloadContainer)o;
 			try
 			{
-				CallUpDownloadContainer tmp = (CallUpDownloadContainer)o;
-
 				IDeviceDriver deviceDriver = tmp.GetDeviceDriver();
 
 				bool bResult = deviceDriver.PerformDownloadToDevice();
@@ -141,6 +145,12 @@ namespace DDFDTFrameWork
 			}
 			catch (Exception e)
 			{
+				lock (tmp.CommModule._UploadDownloadSyncObject)
+				{
+					tmp.CommModule._UploadDownloadCancelled = false;
+					tmp.CommModule._UploadDownloadActive = false;
+				}
+				tmp.DtmModule.Events.OnDownloadFinished(tmp.InvokeID, false);
 				MessageBox.Show("The iDTM HART is not working anymore. Please restart the iDTM.", "iDTM HART fatal exception");
 			}
 		}

@@ -116,8 +116,15 @@ namespace HartDtm.Tests.Dtm
                 dtm.CommModule.GetDownloadTransactions("down", ref queue, ref callback);
                 Assert.True(finished.WaitOne(10000));
                 Assert.Equal("2", driver.GetValue("damping", eOnOfflineIdx.eIndexOnline));
+
+                driver.ValueChanged += name => { throw new InvalidOperationException(name); };
+                dtm.CommModule.GetUploadTransactions("up again", ref queue, ref callback);
+                Assert.True(finished.WaitOne(10000));
+                dtm.CommModule.GetDownloadTransactions("down again", ref queue, ref callback);
+                Assert.True(finished.WaitOne(10000));
+                Assert.False(dtm.Cancel("down again"));
             }
-            Assert.Equal(new[] { "up uploaded True", "down downloaded True" }, events);
+            Assert.Equal(new[] { "up uploaded True", "down downloaded True", "up again uploaded False", "down again downloaded False" }, events);
         }
 
         [Fact]

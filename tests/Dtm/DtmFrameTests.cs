@@ -208,6 +208,10 @@ namespace HartDtm.Tests.Dtm
 
             Assert.Equal(enumStatus.done, Document(dtm).Status);
             Assert.Equal("PT-100-A", ((DeviceDriver)dtm.DeviceDriver).GetValue("tag", eOnOfflineIdx.eIndexOffline));
+
+            DDFDTFrameWorkMain failing = DtmSetup.ConnectedDtm();
+            ((DeviceDriver)failing.DeviceDriver).ValueChanged += name => { throw new InvalidOperationException(name); };
+            Assert.Equal(enumStatus.failed, Document(failing).Status);
         }
 
         [Fact]
