@@ -408,56 +408,56 @@ namespace DDFDTFrameWork
             if (null == FuncInfo.GetFunctionEntry(2))
             {
                 string DeviceRootMenuLabel;
-                short TLOId1 = 0;
+                short DeviceRootMenuTLOId = 0;
                 string DeviceRootMenuName;
 
-                GetTLOIdAndLabel(CHostResource.Function.Online, out DeviceRootMenuLabel, out TLOId1, out DeviceRootMenuName);
+                GetTLOIdAndLabel(CHostResource.Function.Online, out DeviceRootMenuLabel, out DeviceRootMenuTLOId, out DeviceRootMenuName);
 
                 // An entry whose TLO id is 0 (no such menu in the device description) is still
                 // added, but as invisible, so the function ids stay stable.
                 FuncInfo.AddStandardFunction(APPLIDS.APPL_ONLINEUSER, DeviceRootMenuLabel, DeviceRootMenuLabel, 2,
-                  ((TLOId1 == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_STANDARD_GUI, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + DeviceRootMenuName, DATASET.DATASET_ONLINE, _cstrManufacturerIconPath);
+                  ((DeviceRootMenuTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_STANDARD_GUI, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + DeviceRootMenuName, DATASET.DATASET_ONLINE, _cstrManufacturerIconPath);
             }
 
             // Offline Root Entry
             if (null == FuncInfo.GetFunctionEntry(4))
             {
                 string OfflineRootMenuLabel;
-                short TLOId2 = 0;
+                short OfflineRootMenuTLOId = 0;
                 string OfflineRootMenuName;
 
-                GetTLOIdAndLabel(CHostResource.Function.Offline, out OfflineRootMenuLabel, out TLOId2, out OfflineRootMenuName);
+                GetTLOIdAndLabel(CHostResource.Function.Offline, out OfflineRootMenuLabel, out OfflineRootMenuTLOId, out OfflineRootMenuName);
 
                 // The offline root menu gets the offline data set suffix appended to its init
                 // string, so the GUI opens it on offline data.
                 FuncInfo.AddStandardFunction(APPLIDS.APPL_OFFLINEUSER, OfflineRootMenuLabel, OfflineRootMenuLabel, 4,
-                  ((TLOId2 == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_STANDARD_GUI, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + OfflineRootMenuName + _cstrRootMenuOfflineDataSet, DATASET.DATASET_OFFLINE, _cstrManufacturerIconPath);
+                  ((OfflineRootMenuTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_STANDARD_GUI, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + OfflineRootMenuName + _cstrRootMenuOfflineDataSet, DATASET.DATASET_OFFLINE, _cstrManufacturerIconPath);
             }
 
             // Observe button
             if (null == FuncInfo.GetFunctionEntry(6))
             {
                 string ObserveRootMenuLabel;
-                short TLOId3 = 0;
+                short ObserveRootMenuTLOId = 0;
                 string ObserveRootMenuName;
 
-                GetTLOIdAndLabel(CHostResource.Function.Observe, out ObserveRootMenuLabel, out TLOId3, out ObserveRootMenuName);
+                GetTLOIdAndLabel(CHostResource.Function.Observe, out ObserveRootMenuLabel, out ObserveRootMenuTLOId, out ObserveRootMenuName);
 
                 FuncInfo.AddStandardFunction(APPLIDS.APPL_UNIVERSAL, ObserveRootMenuLabel, ObserveRootMenuLabel, 6,
-                  ((TLOId3 == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + ObserveRootMenuName, DATASET.DATASET_ONLINE);
+                  ((ObserveRootMenuTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + ObserveRootMenuName, DATASET.DATASET_ONLINE);
             }
 
             // Diagnosis button
             if (null == FuncInfo.GetFunctionEntry(9))
             {
-                string DiagnosRootMenuLabel;
-                short TLOId4 = 0;
+                string DiagnoseRootMenuLabel;
+                short DiagnoseRootMenuTLOId = 0;
                 string DiagnoseRootMenuName;
 
-                GetTLOIdAndLabel(CHostResource.Function.Diagnosis, out DiagnosRootMenuLabel, out TLOId4, out DiagnoseRootMenuName);
+                GetTLOIdAndLabel(CHostResource.Function.Diagnosis, out DiagnoseRootMenuLabel, out DiagnoseRootMenuTLOId, out DiagnoseRootMenuName);
 
-                FuncInfo.AddStandardFunction(APPLIDS.APPL_SERVICE, DiagnosRootMenuLabel, DiagnosRootMenuLabel, 9,
-                  ((TLOId4 == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + DiagnoseRootMenuName, DATASET.DATASET_ONLINE);
+                FuncInfo.AddStandardFunction(APPLIDS.APPL_SERVICE, DiagnoseRootMenuLabel, DiagnoseRootMenuLabel, 9,
+                  ((DiagnoseRootMenuTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + DiagnoseRootMenuName, DATASET.DATASET_ONLINE);
             }
 
             // Test Observer (show status_display variable list)
@@ -465,9 +465,9 @@ namespace DDFDTFrameWork
             {
                 // The test observer entry is shown only when the device description defines a
                 // "status_display" item.
-                short TLOId5 = DeviceDriver.GetTLOId("status_display");
+                short StatusDisplayTLOId = DeviceDriver.GetTLOId("status_display");
                 FuncInfo.AddUserFunction("[Function-Status-Label]", "LabelFunctionStatus", "[Function-Status-Help]",
-                  1003, ((TLOId5 == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + "status_display", DATASET.DATASET_ONLINE);
+                  1003, ((StatusDisplayTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + "status_display", DATASET.DATASET_ONLINE);
             }
 
             return iret;

@@ -18,9 +18,9 @@ namespace DDFDTFrameWork
 
 		#region Error Handling
 		private const int _ciErrorExecutionStepIsNotSupported = 1;
-		private const int _ciErrorFaildUpDownload = 2;
+		private const int _ciErrorFailedUpDownload = 2;
 
-		private const string _cstrErrorFaildUpDownload =
+		private const string _cstrErrorFailedUpDownload =
 			"Up/Download failed.";
 
 		private const string _cstrErrorExecutionStepIsNotSupported = "ExecutionStep is not supported: ";
@@ -58,11 +58,11 @@ namespace DDFDTFrameWork
 		/// <summary>
 		/// Continue with next step (upload failed or success)
 		/// </summary>
-		internal void SignalCreateClientJobIsDone(bool bClientCreated)
+		internal void SignalUploadIsDone(bool bUploadSucceeded)
 		{
 			lock (this)
 			{
-				if (bClientCreated)
+				if (bUploadSucceeded)
 				{
 					_eStep = enumStep.StepGenerateDocumentation;
 				}
@@ -112,7 +112,7 @@ namespace DDFDTFrameWork
 					case enumStep.StepErrorState:
 						// The result stays false here, so the error step reports failure after
 						// setting the error.
-						SetError(_ciErrorFaildUpDownload, _cstrErrorFaildUpDownload);
+						SetError(_ciErrorFailedUpDownload, _cstrErrorFailedUpDownload);
 						break;
 
 					default:
@@ -141,13 +141,13 @@ namespace DDFDTFrameWork
 					IDeviceDriver deviceDriver = p.GetDeviceDriver();
 					// The result moves the job on to documentation or to the error step.
 					bool bPerformOk = deviceDriver.PerformUploadFromDevice(false);
-					p.Job.SignalCreateClientJobIsDone(bPerformOk);
+					p.Job.SignalUploadIsDone(bPerformOk);
 				}
 			}
 			catch (Exception)
 			{
 				// The job moves on to its error step before the user is told.
-				p.Job.SignalCreateClientJobIsDone(false);
+				p.Job.SignalUploadIsDone(false);
 				System.Windows.Forms.MessageBox.Show(CHostResource._cstrFatalExceptionMessage, CHostResource._cstrFatalExceptionTitel);    // Fatal error messsage
 			}
 		}

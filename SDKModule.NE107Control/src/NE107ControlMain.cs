@@ -27,7 +27,7 @@ namespace SDKModule.NE107Control
 		enumSDKConnectionState _OnlineState;
 		SDKObserverIO _NE107CategoryValueObserver;
 		SDKObserverIO _NE107CategoryValidityObserver;
-		SDKObserverIO _NE107CategoryAvailybilityObserver;
+		SDKObserverIO _NE107CategoryAvailabilityObserver;
 		SDKObserverIO _NE107IndicatorValueObserver;
 		SDKObserverIO _NE107IndicatorValidityObserver;
 		SDKObserverIO _NE107IndicatorAvailabilityObserver;
@@ -140,7 +140,7 @@ namespace SDKModule.NE107Control
 			_IndicatorHelp = null;
 			_NE107CategoryValueObserver = null;
 			_NE107CategoryValidityObserver = null;
-			_NE107CategoryAvailybilityObserver = null;
+			_NE107CategoryAvailabilityObserver = null;
 			_NE107IndicatorValueObserver = null;
 			_NE107IndicatorValidityObserver = null;
 			_NE107IndicatorAvailabilityObserver = null;
@@ -202,9 +202,9 @@ namespace SDKModule.NE107Control
 			_NE107CategoryValidityObserver.OnObserverUpdate += new SDKObserverIO.ObserverUpdateHandle(_NE107CategoryValidityObserver_OnObserverUpdate);
 			_NE107CategoryValidityObserver.InitializeObserver();
 			// attach observer to most significant NEx7 Classification object Avalibility
-			_NE107CategoryAvailybilityObserver = new SDKObserverIO(_SDKManager, _ModuleId, 1, nE107IconTLO, enumSDKStdAttributeObserver.StdElementAvailability, enumSDKAccessType.SDKAccessTypeRead);
-			_NE107CategoryAvailybilityObserver.OnObserverUpdate += new SDKObserverIO.ObserverUpdateHandle(_NE107CategoryAvailybilityObserver_OnObserverUpdate);
-			_NE107CategoryAvailybilityObserver.InitializeObserver();
+			_NE107CategoryAvailabilityObserver = new SDKObserverIO(_SDKManager, _ModuleId, 1, nE107IconTLO, enumSDKStdAttributeObserver.StdElementAvailability, enumSDKAccessType.SDKAccessTypeRead);
+			_NE107CategoryAvailabilityObserver.OnObserverUpdate += new SDKObserverIO.ObserverUpdateHandle(_NE107CategoryAvailabilityObserver_OnObserverUpdate);
+			_NE107CategoryAvailabilityObserver.InitializeObserver();
 			// attach observer to Value of most significant NEx7 Classification object 
 			_NE107CategoryValueObserver = new SDKObserverIO(_SDKManager, _ModuleId, 2, nE107IconTLO, enumSDKStdAttributeObserver.StdElementValue, enumSDKAccessType.SDKAccessTypeRead);
 			_NE107CategoryValueObserver.OnObserverUpdate += new SDKObserverIO.ObserverUpdateHandle(_NE107CategoryValueObserver_OnObserverUpdate);
@@ -231,10 +231,10 @@ namespace SDKModule.NE107Control
 		//---------------------------------------------------
 		private void _DetachObserver()
 		{
-			if (_NE107CategoryAvailybilityObserver != null)
+			if (_NE107CategoryAvailabilityObserver != null)
 			{
-				_NE107CategoryAvailybilityObserver.OnObserverUpdate -= new SDKObserverIO.ObserverUpdateHandle(_NE107CategoryAvailybilityObserver_OnObserverUpdate);
-				_NE107CategoryAvailybilityObserver.Dispose();
+				_NE107CategoryAvailabilityObserver.OnObserverUpdate -= new SDKObserverIO.ObserverUpdateHandle(_NE107CategoryAvailabilityObserver_OnObserverUpdate);
+				_NE107CategoryAvailabilityObserver.Dispose();
 			}
 			if (_NE107CategoryValidityObserver != null)
 			{
@@ -323,7 +323,7 @@ namespace SDKModule.NE107Control
 		}
 
 		//---------------------------------------------------
-		private void _NE107CategoryAvailybilityObserver_OnObserverUpdate(object varNewValue)
+		private void _NE107CategoryAvailabilityObserver_OnObserverUpdate(object varNewValue)
 		{
 			_CategoryAvailable = (bool)varNewValue;
 			if (_CategoryAvailable && _CategoryValid)
@@ -394,9 +394,9 @@ namespace SDKModule.NE107Control
 			}
 		}
 
-		void ReadConfiguration(DeviceTypeInformation dataPath)
+		void ReadConfiguration(DeviceTypeInformation deviceTypeInformation)
 		{
-			string sPath = dataPath.DataPath + _sConfigurationFilePath;
+			string sPath = deviceTypeInformation.DataPath + _sConfigurationFilePath;
 			StreamReader file = null;
 			try
 			{

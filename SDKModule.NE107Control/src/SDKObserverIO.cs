@@ -29,7 +29,7 @@ namespace SDKModule.NE107Control
 		internal event ObserverUpdateHandle OnObserverUpdate;
 
 		#region Construction
-		public SDKObserverIO(ISDKManager sdkmanager, string moduleId, int id, string name, enumSDKStdAttributeObserver type, enumSDKAccessType acesstype)
+		public SDKObserverIO(ISDKManager sdkmanager, string moduleId, int id, string name, enumSDKStdAttributeObserver type, enumSDKAccessType accessType)
 		{
 			_ModuleId		= moduleId;
 			_SdkManager		= sdkmanager;
@@ -38,7 +38,7 @@ namespace SDKModule.NE107Control
 			_ObserverType	= type;
 			_LockObject		= new object();
 			_CurrentValue	= null;
-			_ObserverAccess = acesstype;
+			_ObserverAccess = accessType;
 			_ValValueObserver = null;
 			_HValueObserver = 0;
 		}

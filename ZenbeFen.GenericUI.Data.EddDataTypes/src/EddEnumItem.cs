@@ -1,7 +1,7 @@
 using System;
 using CoDIA.Infrastructure.DesignByContract;
 using ZenbeFen.GenericUI.EddDataTypes;
-using SWRL = System.Drawing;
+using Drawing = System.Drawing;
 using ZenbeFen.GenericUI.Core;
 
 namespace ZenbeFen.GenericUI.Data.EddDataTypes
@@ -30,7 +30,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
         /// <param name="label">The label.</param>
         /// <param name="help">The help.</param>
         /// <param name="icon">The system.drawing.icon associated with the enum item.</param>
-        public EddEnumItem(object value, string label, string help, SWRL.Image icon)
+        public EddEnumItem(object value, string label, string help, Drawing.Image icon)
         {
             // validate input parameters
             DbC.RequireParameterNotNull(this, value);
@@ -74,7 +74,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
         /// Gets the icon.
         /// </summary>
         /// <value>The icon.</value>
-        public SWRL.Image Icon
+        public Drawing.Image Icon
         {
             get { return _Icon; }
         }
@@ -184,7 +184,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
         private readonly object _Value;
         private readonly string _Label;
         private readonly string _Help;
-        private readonly SWRL.Image _Icon;
+        private readonly Drawing.Image _Icon;
 
         #endregion Private Data
     }

@@ -1,5 +1,5 @@
 using System;
-using SWRL = System.Drawing;
+using Drawing = System.Drawing;
 
 using ZenbeFen.GenericUI.EddDataTypes;
 
@@ -50,7 +50,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
         /// Converts dialog box size to system.drawing.size instance.
         /// </summary>
         /// <returns></returns>
-        public SWRL.Size ToSize()
+        public Drawing.Size ToSize()
         {
             // convert integer value of EDD width and height enums to pixels
             int widthPixel = _EddWidthToPixel[(int)_Width];
@@ -58,7 +58,7 @@ namespace ZenbeFen.GenericUI.Data.EddDataTypes
             // 0 to 6 are valid; anything else throws IndexOutOfRangeException.
             int heightPixel = _EddHeightToPixel[(int)_Height];
 
-            return new SWRL.Size(widthPixel, heightPixel);
+            return new Drawing.Size(widthPixel, heightPixel);
         }
 
 

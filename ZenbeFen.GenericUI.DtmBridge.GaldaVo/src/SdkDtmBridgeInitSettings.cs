@@ -33,10 +33,10 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo
     internal static readonly string _InitStringMenuStyleKey = "RootMenuStyle";
     private readonly FileLocator _FileLocator;
 
-    public SdkDtmBridgeInitSettings( string configurationDataPath, string sdkModuleInitStrng )
+    public SdkDtmBridgeInitSettings( string configurationDataPath, string sdkModuleInitString )
     {
       // The init string is parsed once here; every property reads from this store.
-      _SdkInitStringStore = new SdkInitStringStore( sdkModuleInitStrng );
+      _SdkInitStringStore = new SdkInitStringStore( sdkModuleInitString );
       _DtmConfigurationPath = configurationDataPath;
       _DtmConfigurationFileName = "DtmGuiConfiguration.xml";
       _DtmConfigurationSchemaFileName = "DtmGuiConfiguration.xsd";

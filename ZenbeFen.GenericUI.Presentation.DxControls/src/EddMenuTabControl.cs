@@ -454,11 +454,11 @@ namespace ZenbeFen.GenericUI.Presentation.DxControls
             // The menu panel is resumed before its page, the reverse of the suspend order.
             foreach (var page in suspendedPages)
             {
-                EddMenuTabPage pageAs2LayerMenuTabPage = page as EddMenuTabPage;
-                if (pageAs2LayerMenuTabPage != null
-                    && pageAs2LayerMenuTabPage.MenuPanel != null)
+                EddMenuTabPage pageAsEddMenuTabPage = page as EddMenuTabPage;
+                if (pageAsEddMenuTabPage != null
+                    && pageAsEddMenuTabPage.MenuPanel != null)
                 {
-                    pageAs2LayerMenuTabPage.MenuPanel.ResumeLayout();
+                    pageAsEddMenuTabPage.MenuPanel.ResumeLayout();
                 }
                 page.ResumeLayout();
             }

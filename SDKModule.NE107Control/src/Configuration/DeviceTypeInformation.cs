@@ -39,7 +39,7 @@ namespace SDKModule.NE107Control.Configuration
 			// Builds base\DeviceTypes\manufacturer\device\version+DD version; e.g. 0x1A, 0x2B, 3,
 			// "05" gives ...\00001A\002B\0305.
 			string format = string.Join(Path.DirectorySeparatorChar.ToString(), "{0}", "{1}", "{2:X6}", "{3:X4}", "{4:X2}{5}");
-			_DataPath = InitilizeDataPath(format, _DataPathBase, DeviceTypeSubFolder, _ManufacturerID, _DeviceID, _DeviceVersion, _DDVersion);
+			_DataPath = InitializeDataPath(format, _DataPathBase, DeviceTypeSubFolder, _ManufacturerID, _DeviceID, _DeviceVersion, _DDVersion);
 		}
 		#endregion
 
@@ -108,7 +108,7 @@ namespace SDKModule.NE107Control.Configuration
 		/// Falls back to the deepest existing folder by dropping the last format argument each
 		/// time; returns an empty string if not even the base folder exists.
 		/// </summary>
-		private string InitilizeDataPath(string format, params object[] args)
+		private string InitializeDataPath(string format, params object[] args)
 		{
 			string result = string.Format(format, args);
 			if (!Directory.Exists(result))
@@ -136,7 +136,7 @@ namespace SDKModule.NE107Control.Configuration
 						formatPath[formatPath.Length - 1] = Regex.Replace(formatPath[formatPath.Length - 1], lastFormatPathItemRegex, string.Empty);
 						newFormat = string.Join(Path.DirectorySeparatorChar.ToString(), formatPath);
 					}
-					result = InitilizeDataPath(newFormat, newArgs);
+					result = InitializeDataPath(newFormat, newArgs);
 				}
 				else
 				{

@@ -50,7 +50,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
             _AccessType = accessType;
             _ObserverManager = observerManager;
             _DtmBridge = dtmBridge;
-            AssingParseNativeValueMethod(ParseNativeValueToEddMenuItemArray);
+            AssignParseNativeValueMethod(ParseNativeValueToEddMenuItemArray);
         }
 		#endregion Constructors
 

@@ -41,7 +41,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 		{
             _AccessType = accessType;
             _ObserverManager = observerManager;
-            AssingParseNativeValueMethod(ParseNativeValueToNumericValue);
+            AssignParseNativeValueMethod(ParseNativeValueToNumericValue);
         }
 		#endregion Constructors
 

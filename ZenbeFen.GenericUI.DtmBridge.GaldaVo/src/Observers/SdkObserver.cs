@@ -85,7 +85,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 		#endregion Public Methods
 
 		#region Protected Methods
-		protected void AssingParseNativeValueMethod(ParseNativeValueMethod method)
+		protected void AssignParseNativeValueMethod(ParseNativeValueMethod method)
 		{
 			_ParseNativeValueMethod = method;
 		}

@@ -157,7 +157,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 			public ConvertingObserver(SdkObserverManager manager, enumSDKStdAttributeObserver attribute, ISDKObserver sdkObserver, object initialValue, Func<object, object> convert)
 				: base(manager, attribute, sdkObserver, initialValue, manager._SynchronizeInvokeProvider)
 			{
-				AssingParseNativeValueMethod(arguments =>
+				AssignParseNativeValueMethod(arguments =>
 				{
 					if (arguments.NativeValue != null)
 						arguments.Value = convert(arguments.NativeValue);

@@ -20,7 +20,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
 		public SdkWaveFormPointsObserver(ObserverManagerBase manager, enumSDKStdAttributeObserver attribute, ISDKObserver sdkObserver, IEddWaveFormPoint[] initialValue, ISynchronizeInvoke synchronizeInvokeProvider, IDtmBridge dtmBridge)
 			: base(manager, attribute, sdkObserver, initialValue ?? new IEddWaveFormPoint[0], synchronizeInvokeProvider)
 		{
-			AssingParseNativeValueMethod(ParseNativeValueToWaveFormPoints);
+			AssignParseNativeValueMethod(ParseNativeValueToWaveFormPoints);
 		}
 		#endregion Constructors
 

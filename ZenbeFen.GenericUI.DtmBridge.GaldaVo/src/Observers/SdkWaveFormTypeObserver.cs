@@ -21,7 +21,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
         public SdkWaveFormTypeObserver(ObserverManagerBase manager, ISDKObserver sdkObserver, object initialValue, ISynchronizeInvoke synchronizeInvokeProvider)
             : base(manager, enumSDKStdAttributeObserver.vsoSTDVarWaveLineType, sdkObserver, initialValue, synchronizeInvokeProvider)
         {
-            AssingParseNativeValueMethod(ParseNativeValueToEddWaveFormType);
+            AssignParseNativeValueMethod(ParseNativeValueToEddWaveFormType);
         }
 
         #region Methods
