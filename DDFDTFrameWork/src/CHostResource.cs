@@ -306,7 +306,7 @@ namespace DDFDTFrameWork
 					{
 						tAttributeFlags af;
 						tParamFlags pf;
-						IAttributeValueBase AttributeValue = _DeviceDriver.TriggerObserve(attr_id, (Types.eOnOfflineIdx)nActual, out af, out pf);
+						IAttributeValueBase AttributeValue = _DeviceDriver.TriggerObserve(attr_id, nActual, out af, out pf);
 
 						if (AttributeValue != null)
 						{

@@ -20,7 +20,7 @@ namespace DDFDTFrameWork
 
 		public DDFDTFrameWorkComm()
 		{
-			BusAddress = (Int64)0;
+			BusAddress = 0;
 		}
 
 		protected override void OnInitialized()
@@ -385,8 +385,7 @@ namespace DDFDTFrameWork
 
 		public DeviceDriverAccess.IDeviceDriver GetDeviceDriver()
 		{
-			DeviceDriverAccess.IDeviceDriver dd = DDFDTFrameWorkComm.GetDeviceDriver(DtmModule);
-			return dd;
+			return DDFDTFrameWorkComm.GetDeviceDriver(DtmModule);
 		}
 	}
 

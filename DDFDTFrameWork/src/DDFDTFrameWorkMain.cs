@@ -475,11 +475,7 @@ namespace DDFDTFrameWork
 
         protected override bool HandleIDtm_InvokeFunctionRequest(string invokeId, long functionId, string functionCall)
         {
-            bool iret = false;
-
-            iret = base.HandleIDtm_InvokeFunctionRequest(invokeId, functionId, functionCall);
-
-            return iret;
+            return base.HandleIDtm_InvokeFunctionRequest(invokeId, functionId, functionCall);
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace SDKModule.NE107Control
 						if (_ValValueObserver != null)
 						{
 							// observer to attach to 
-							_HValueObserver = _ValValueObserver.Attach(_ObserverId, (ISDKObserverCallback)this);
+							_HValueObserver = _ValValueObserver.Attach(_ObserverId, this);
 							// Attach alone is followed by Enable; Dispose undoes both in reverse
 							// order.
 							_ValValueObserver.Enable(_HValueObserver);

@@ -127,7 +127,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Observers
                         object value = arguments.Value;
                         // Every numeric type is stored as a double. The value is replaced when it
                         // is null, has a different boxed type, or compares unequal.
-                        if (value == null || value.GetType() != nativeValueAsDouble.GetType() || ((IComparable)value).CompareTo((IComparable)nativeValueAsDouble) != 0)
+                        if (value == null || value.GetType() != nativeValueAsDouble.GetType() || ((IComparable)value).CompareTo(nativeValueAsDouble) != 0)
                         {
                             arguments.Value = nativeValueAsDouble;
                         }

@@ -117,7 +117,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer
             // The manager is also used as the message mediator when it implements that interface,
             // otherwise the controller runs without one.
             _SdkInteractionController = (pSDKManager is ISDKInteractionMessageMediator) ?
-                        new SDKInteractionController(moduleID, this, (ISDKInteractionMessageMediator)(object) pSDKManager) :
+                        new SDKInteractionController(moduleID, this, (ISDKInteractionMessageMediator)pSDKManager) :
                         new SDKInteractionController(moduleID, this);
             _SdkInteractionController.RegisterReceiver(moduleID, this);
 
