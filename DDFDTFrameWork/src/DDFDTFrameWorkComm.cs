@@ -106,7 +106,7 @@ namespace DDFDTFrameWork
 					tmp.CommModule._UploadDownloadActive = false;
 				}
 				tmp.DtmModule.Events.OnUploadFinished(tmp.InvokeID, false);
-				MessageBox.Show("The iDTM HART is not working anymore. Please restart the iDTM.", "iDTM HART fatal exception");
+				MessageBox.Show(CHostResource._cstrFatalExceptionMessage, CHostResource._cstrFatalExceptionTitel);
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace DDFDTFrameWork
 					tmp.CommModule._UploadDownloadActive = false;
 				}
 				tmp.DtmModule.Events.OnDownloadFinished(tmp.InvokeID, false);
-				MessageBox.Show("The iDTM HART is not working anymore. Please restart the iDTM.", "iDTM HART fatal exception");
+				MessageBox.Show(CHostResource._cstrFatalExceptionMessage, CHostResource._cstrFatalExceptionTitel);
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace DDFDTFrameWork
 			int intDtmDeviceRevision = -1;
 			int intDevDeviceRevision = -1;
 
-			object sdkMgr = DTMModule.Components.GetComponent("SDKManager");
+			object sdkMgr = DTMModule.Components.GetComponent(DDFDTFrameWorkMain._cstrSDKManagerComponentName);
 			if (sdkMgr is XPComponent.DDSDK1Manager.DDSDKManager)
 			{
 				SDKTYPELIBLib.ISDKManager DDSDKManager = (SDKTYPELIBLib.ISDKManager)sdkMgr;

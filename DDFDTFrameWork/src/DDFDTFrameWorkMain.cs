@@ -146,10 +146,10 @@ namespace DDFDTFrameWork
             Resource.SetResourceManager(_HostResource);
 
             Configuration.TriggerGCOnShutDown = true;
-            Configuration.AuditTrailEnabled = false;
+            Configuration.AuditTrailEnabled = CustomDefinitions.ENABLE_AUDIT_TRAIL_LOG;
             Configuration.IsInterpreterDTM = true;
 
-            Configuration.MaxNumberOfFailedTransactionsBeforeDisconnect = -1;
+            Configuration.MaxNumberOfFailedTransactionsBeforeDisconnect = CustomDefinitions.MAX_NUM_FAILED_TRANSACTIONS_FOR_DISCONNECT;
 
             _delJobExecuter = new delAsyncJobExecute(ExecuteJob);
         }
@@ -258,7 +258,7 @@ namespace DDFDTFrameWork
             // We take this Registry path as defined in the Definitions.cs and append a subfolder
             // for the DTM type right away:
             string strDeviceTypeRegistryRegistryKey =      // Compose Subkey-Pfad of Device Type Parameter Registry 
-                @"SOFTWARE\DDConverter" + @"\" + this._Comm.XMLConverter.SDKProtocolName + @"\" + _cstrProgId + @"\" + this.DeviceDriver.SubDeviceType;
+                _cstrRegistryKeyParameterRootPath + @"\" + this._Comm.XMLConverter.SDKProtocolName + @"\" + _cstrProgId + @"\" + this.DeviceDriver.SubDeviceType;
 
             // Trace
             Tracer.Trace(TRACE_MODULE.TM_CWGENERIC_BASE, TRACE_LEVEL.TL_ERROR,
@@ -398,9 +398,9 @@ namespace DDFDTFrameWork
 
             if (null == FuncInfo.GetFunctionEntry(20002))
             {
-                string strAboutInitString = ParseConfigFileForSetting("AboutBoxInitString");
+                string strAboutInitString = ParseConfigFileForSetting(CustomDefinitions.XML_TAG_ABOUT_INIT_STRING);
 
-                FuncInfo.AddUserFunction("[About-Function-Name]", _cstrFDTNameAbout, "[About-Function-Help]",
+                FuncInfo.AddUserFunction(CHostResource._cstrFunctionAboutDefault, _cstrFDTNameAbout, CHostResource._cstrFunctionAboutHelp,
                   20002, STATUS.STANDARD_FUNCTION_DISPLAY, FEATURE.FEATURE_USER_FUNCTION | FEATURE.FEATURE_SYSFUNCTION_INSERT_BUS_IN_MENU, _cstrProgIdAboutBox, strAboutInitString, DATASET.DATASET_OFFLINE);
             }
 
@@ -465,9 +465,9 @@ namespace DDFDTFrameWork
             {
                 // The test observer entry is shown only when the device description defines a
                 // "status_display" item.
-                short StatusDisplayTLOId = DeviceDriver.GetTLOId("status_display");
-                FuncInfo.AddUserFunction("[Function-Status-Label]", "LabelFunctionStatus", "[Function-Status-Help]",
-                  1003, ((StatusDisplayTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + "status_display", DATASET.DATASET_ONLINE);
+                short StatusDisplayTLOId = DeviceDriver.GetTLOId(CHostResource._cstrRootMenuStatus);
+                FuncInfo.AddUserFunction(CHostResource._cstrFunctionStatus, CHostResource._cstrLabelFunctionStatus, CHostResource._cstrHelpFunctionStatus,
+                  1003, ((StatusDisplayTLOId == 0) ? STATUS.STANDARD_FUNCTION_INVISIBLE : STATUS.STANDARD_FUNCTION_AVAILABLE), FEATURE.FEATURE_IGNORE_EMBEDDED_SYSMENUS, _cstrProgIdGUI, _cstrRootMenuInitStringPrefix + CHostResource._cstrRootMenuStatus, DATASET.DATASET_ONLINE);
             }
 
             return iret;
@@ -621,7 +621,7 @@ namespace DDFDTFrameWork
         {
             // Try to get the DTM version from the configuration file first
             string strVersionString = null;
-            strVersionString = this.ParseConfigFileForSetting("DtmVersion");
+            strVersionString = this.ParseConfigFileForSetting(CustomDefinitions.XML_TAG_DTM_VERSION);
             if (strVersionString == null)
             {
                 // Try to get the version neumbers the compiler created and stored in the assembly metadata
@@ -638,7 +638,7 @@ namespace DDFDTFrameWork
         {
             // Try to get the DTM Date stamp from the configuration file first
             string strDtmDateString = null;
-            strDtmDateString = this.ParseConfigFileForSetting("DtmDate");
+            strDtmDateString = this.ParseConfigFileForSetting(CustomDefinitions.XML_TAG_DTM_DATE);
             DateTime DTM_DATE;
             if (strDtmDateString == null)
             {
@@ -665,8 +665,8 @@ namespace DDFDTFrameWork
         /// </summary>
         private string GetDtmName()
         {
-            string strDtmName = "DTM-HART";
-            string strNameFromFile = this.ParseConfigFileForSetting("DtmName");
+            string strDtmName = CustomDefinitions.DTM_NAME;
+            string strNameFromFile = this.ParseConfigFileForSetting(CustomDefinitions.XML_TAG_DTM_NAME);
             if (strNameFromFile != null && strNameFromFile != string.Empty)
                 strDtmName = strNameFromFile;
             return strDtmName;
@@ -683,10 +683,10 @@ namespace DDFDTFrameWork
                 string strConfigFileName = null;
                 string strConfigSchemaFileName = null;
                 string strUIFolderName = null;
-                if (this.DtmDataPath != null && this.DtmDataPath != string.Empty && "DTM-Configuration" != string.Empty)
+                if (this.DtmDataPath != null && this.DtmDataPath != string.Empty && CustomDefinitions.DTM_CONFIG_NAME != string.Empty)
                 {
-                    strConfigFileName = System.IO.Path.Combine(this.DtmDataPath, "DTM-Configuration.xml");
-                    strConfigSchemaFileName = System.IO.Path.Combine(this.DtmDataPath, "DTM-Configuration.xsd");
+                    strConfigFileName = System.IO.Path.Combine(this.DtmDataPath, CustomDefinitions.DTM_CONFIG_NAME + ".xml");
+                    strConfigSchemaFileName = System.IO.Path.Combine(this.DtmDataPath, CustomDefinitions.DTM_CONFIG_NAME + ".xsd");
                 }
                 // Second try in the DT* folder
                 if (strConfigFileName == null || !System.IO.File.Exists(strConfigFileName))
@@ -700,8 +700,8 @@ namespace DDFDTFrameWork
                     {
                         strConfigFileName = System.IO.Path.Combine(strUIFolderName, dirInfo.Name);
                         strConfigFileName = System.IO.Path.Combine(strConfigFileName, dirInfo.Name);
-                        strConfigSchemaFileName = System.IO.Path.Combine(strConfigFileName, "DTM-Configuration.xsd");
-                        strConfigFileName = System.IO.Path.Combine(strConfigFileName, "DTM-Configuration.xml");
+                        strConfigSchemaFileName = System.IO.Path.Combine(strConfigFileName, CustomDefinitions.DTM_CONFIG_NAME + ".xsd");
+                        strConfigFileName = System.IO.Path.Combine(strConfigFileName, CustomDefinitions.DTM_CONFIG_NAME + ".xml");
                         if (System.IO.File.Exists(strConfigFileName))
                         {
                             break;
@@ -747,16 +747,16 @@ namespace DDFDTFrameWork
                         while (docReader.Read())
                         {
                             if (!docReader.IsStartElement()
-                                || docReader.Name != "Setting"
+                                || docReader.Name != CustomDefinitions.XML_TAG_SETTING
                                 || !docReader.HasAttributes)
                                 continue;
                             string tagName = null;
                             string tagValue = null;
                             while (docReader.MoveToNextAttribute())
                             {
-                                if (docReader.Name == "name")
+                                if (docReader.Name == CustomDefinitions.XML_NAME_ATTRIB_NAME)
                                     tagName = docReader.Value;
-                                else if (docReader.Name == "value")
+                                else if (docReader.Name == CustomDefinitions.XML_VALUE_ATTRIB_NAME)
                                     tagValue = docReader.Value;
                             }
                             // Elements without a "name" attribute leave tagName null and never
@@ -806,30 +806,30 @@ namespace DDFDTFrameWork
             switch (func)
             {
                 case CHostResource.Function.Online:
-                    strTLOName = "device_root_menu";
-                    strMenuAlt = "root_menu";
-                    strResourceLabel = "LabelFunctionOnline";
+                    strTLOName = CHostResource._cstrRootMenuHART7;
+                    strMenuAlt = CHostResource._cstrRootMenu;
+                    strResourceLabel = CHostResource._cstrLabelFunctionOnline;
                     eDataset = DATASET.DATASET_ONLINE;
                     break;
 
                 case CHostResource.Function.Offline:
-                    strTLOName = "offline_root_menu";
-                    strMenuAlt = "root_menu";
-                    strResourceLabel = "LabelFunctionOffline";
+                    strTLOName = CHostResource._cstrOfflineRootMenuHART7;
+                    strMenuAlt = CHostResource._cstrOfflineRootMenu;
+                    strResourceLabel = CHostResource._cstrLabelFunctionOffline;
                     eDataset = DATASET.DATASET_OFFLINE;
                     break;
 
                 case CHostResource.Function.Observe:
-                    strTLOName = "process_variables_root_menu";
-                    strMenuAlt = "process_variables";
-                    strResourceLabel = "LabelFunctionObserve";
+                    strTLOName = CHostResource._cstrRootMenuObserveHART7;
+                    strMenuAlt = CHostResource._cstrRootMenuObserve;
+                    strResourceLabel = CHostResource._cstrLabelFunctionObserve;
                     eDataset = DATASET.DATASET_ONLINE;
                     break;
 
                 case CHostResource.Function.Diagnosis:
-                    strTLOName = "diagnostic_root_menu";
-                    strMenuAlt = "diag_service";
-                    strResourceLabel = "LabelFunctionDiagnosis";
+                    strTLOName = CHostResource._cstrRootMenuDiagnosisHART7;
+                    strMenuAlt = CHostResource._cstrRootMenuDiagnosis;
+                    strResourceLabel = CHostResource._cstrLabelFunctionDiagnosis;
                     eDataset = DATASET.DATASET_ONLINE;
                     break;
 
@@ -849,7 +849,7 @@ namespace DDFDTFrameWork
                 strMenuName = strMenuAlt;
             }
 
-            strLabel = Resource.GetResourceLabel(@"__DTMFunctions", strResourceLabel, eDataset);
+            strLabel = Resource.GetResourceLabel(CHostResource._cstrScopeDTMFunctions, strResourceLabel, eDataset);
         }
 
         private System.DateTime DtmCompileDate()

@@ -252,7 +252,7 @@ namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Commands
 				string menuStyle = ((IEddMenu)this.Context).Style;
 				// Only the style DIALOG, in any letter case, opens modally; any other style opens
 				// as a window.
-				bool invokeModal = menuStyle.Equals("DIALOG",
+				bool invokeModal = menuStyle.Equals(EddStyleInfo.DialogStyle,
 					System.StringComparison.InvariantCultureIgnoreCase);
 				return invokeModal;
 			}
