@@ -21,7 +21,7 @@ namespace DDFDTFrameWork
 		/// </summary>
 		private const string _cstrScopeExportMenu = "__DDC_ADDONS.0.DDC_MENU_TOP"; // menu_ddc_addons
 		
-		// Strings zur Menbehandlung
+		// Strings zur Menübehandlung
 		internal const string _cstrRootMenu = "root_menu";
 		/// <summary>
 		/// Online and offline root menu share the same name here; only the HART7 set uses a
@@ -272,7 +272,7 @@ namespace DDFDTFrameWork
 			}
 			#endregion
 
-			#region Device-Driver sprachunabhngige Variablen
+			#region Device-Driver sprachunabhängige Variablen
 			if (_DeviceDriver != null)
 			{
 				short tlo_id = _DeviceDriver.GetTLOId(strObjectName);
@@ -370,7 +370,7 @@ namespace DDFDTFrameWork
 			// den speziellen DDC_MENU_TOP auswerten
 			if ((strModule == CHostResource._cstrScopeExportModule) && (strMenuName == CHostResource._cstrScopeExportMenu))
 			{
-				// Arraygre definieren
+				// Arraygröße definieren
 				arrRowCol = new string[2, 3];
 
 				arrRowCol[0, 0] = "__DDC__BUS_ADDRESS";
@@ -387,7 +387,7 @@ namespace DDFDTFrameWork
 				// is not a menu or it has no readable items, never null.
 				arrRowCol = new string[0, 3];
 
-				#region Device-Driver sprachunabhngige Variablen
+				#region Device-Driver sprachunabhängige Variablen
 				if (_DeviceDriver != null)
 				{
 					short tlo_id = _DeviceDriver.GetTLOId(strMenuName);
@@ -499,7 +499,7 @@ namespace DDFDTFrameWork
 			#region DTM Beschreibung-Strings
 			#endregion
 
-			#region Device-Driver sprachunabhngige Variablen
+			#region Device-Driver sprachunabhängige Variablen
 			if (_DeviceDriver != null)
 			{
 				short tlo_id = _DeviceDriver.GetTLOId(strObjectName);
