@@ -55,11 +55,11 @@ namespace HartDtm.Tests.Bridge
             using (DtmSetup setup = new DtmSetup())
             {
                 setup.UseDataPath("Dictionary.xml", "<D><Text Key='[Greeting]'>Hello</Text></D>", "Dictionary.de.xml", "<D><Text Key='[Greeting]'>Hallo</Text></D>");
-                BridgeSetup bridge = new BridgeSetup();
-                IResourceManager resources = bridge.Bridge.ResourceManager;
+                BridgeSetup bridgeSetup = new BridgeSetup();
+                IResourceManager resources = bridgeSetup.Bridge.ResourceManager;
 
                 Assert.Equal("Hello", resources.GetString(new LocalizedString("Greeting")));
-                ((ISDKModule)bridge.Gui).OnLanguageIDChange("de");
+                ((ISDKModule)bridgeSetup.Gui).OnLanguageIDChange("de");
                 Assert.Equal("Hallo", resources.GetString(null, "Greeting", null, null, null));
                 Assert.Equal("de", CodiaResourceManager.CurrentFrameCulture.Name);
             }

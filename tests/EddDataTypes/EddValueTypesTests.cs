@@ -10,8 +10,8 @@ namespace HartDtm.Tests.EddDataTypes
 {
     public class EddValueTypesTests
     {
-        private static readonly EddEntityType First = (EddEntityType)0;
-        private static readonly EddEntityType Second = (EddEntityType)1;
+        private static readonly EddEntityType First = EddEntityType.Variable;
+        private static readonly EddEntityType Second = EddEntityType.Menu;
 
         [Fact]
         public void EntityRefsOrderByNameIgnoringCaseThenTypeButEqualOnlyExactly()

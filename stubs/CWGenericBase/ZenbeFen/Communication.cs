@@ -59,10 +59,7 @@ namespace ZenbeFen.Communication
     {
         void Execute(BaseTransactionInfo transaction);
     }
-}
 
-namespace ZenbeFen.Communication
-{
     /// <summary>
     /// Converts transactions to the frame's protocol XML; names the protocol.
     /// </summary>

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using ZenbeFen.GenericUI.Data.DtmDataTypes;
 using ZenbeFen.GenericUI.DtmDataTypes;
-using ZenbeFen.GenericUI.EddObservers;
 
 namespace ZenbeFen.GenericUI.Observers
 {

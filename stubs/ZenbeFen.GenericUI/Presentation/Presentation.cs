@@ -10,7 +10,6 @@ using ZenbeFen.GenericUI.Presentation.Components;
 namespace ZenbeFen.GenericUI.Presentation
 {
     using ZenbeFen.GenericUI.Logic;
-    using ZenbeFen.GenericUI.Presentation.Components;
 
     /// <summary>
     /// Makes the controls the GUI shows.
